@@ -1,0 +1,272 @@
+using System;
+using System.Data.SQLite;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using SimpleFileBrowser;
+
+public partial class DisplayController : MonoBehaviour
+{
+  /// <summary>
+  /// Creates a button from the prefab at a world position with a given size and label. SetParent
+  /// keeps the world position, so tempPosition is in world space, not local.
+  /// </summary>
+  public Button CreateButton(Vector2 tempPosition, Vector2 tempSize, Transform targetTransform, string tempText, int tempFontSize)
+  {
+    Button newButton = Instantiate(controller.buttonPrefab);
+    newButton.transform.position = tempPosition;
+    newButton.transform.GetComponent<RectTransform>().sizeDelta = tempSize;
+    newButton.transform.SetParent(targetTransform);
+    SetButtonText(newButton, tempText);
+    SetButtonFontSize(newButton, tempFontSize);
+    return newButton;
+  }
+
+  /// <summary>
+  /// Creates a setup toggle sized to tempSize and then shifts it by setupRowHeight. When isCheckbox
+  /// is true it is restyled as a checkbox before its text is set.
+  /// </summary>
+  public Toggle CreateSetupToggle(Vector2 tempPosition, Vector2 tempSize, Transform targetTransform, string tempText, int tempFontSize, bool isCheckbox)
+  {
+    Toggle newToggle = Instantiate(controller.togglePrefab);
+    newToggle = Instantiate(controller.togglePrefab);
+    newToggle.transform.position = tempPosition;
+    newToggle.transform.GetComponent<RectTransform>().sizeDelta = tempSize;
+    newToggle.transform.SetParent(targetTransform);
+    // Runs after SetParent, so the shift is applied to the position the toggle keeps under its new
+    // parent.
+    AdjustTogglePosition(newToggle, setupRowHeight);
+    if (isCheckbox)
+    {
+      SetToggleAsCheckbox(newToggle);
+    }
+    SetToggleText(newToggle, tempText);
+    SetToggleFontSize(newToggle, tempFontSize);
+    return newToggle;
+  }
+
+  /// <summary>
+  /// Creates an input field whose typed text uses tempLabelFontSize. The position is world space,
+  /// because SetParent keeps the world position.
+  /// </summary>
+  public InputField CreateSetupInputField(Vector2 tempPosition, Vector2 tempSize, Transform targetTransform, int tempLabelFontSize)
+  {
+    InputField newInputField = Instantiate(controller.inputFieldPrefab);
+    newInputField.transform.position = tempPosition;
+    newInputField.GetComponent<RectTransform>().sizeDelta = tempSize;
+    newInputField.textComponent.fontSize = tempLabelFontSize;
+    newInputField.transform.SetParent(targetTransform);
+    return newInputField;
+  }
+
+  /// <summary>
+  /// Builds the whole settings screen: the subpanels, then the title, the tab row and the
+  /// Save/Close button. Positions and sizes passed to CreateUIElement are fractions of the panel,
+  /// for example 0.5 for the centre.
+  /// </summary>
+  public void InitSettingsPanel()
+  {
+    // Initialize compactly defined frequent settings used in following function calls that are functions of the screen dimensions
+    settingsPanelDefs = new SettingsPanelDefs();
+    // Must run before anything reads settingsPanelDefs; settingsColumnWidth is used further down
+    // for the tab button size.
+    settingsPanelDefs.Init(screenWidth, screenHeight);
+    // Note: Uses the screen height/width for the settings panel
+
+    // -- Subpanels --
+    // Note: First subpanel in list is default
+
+    InitGameplaySettingsPanel();
+    InitEffectsSettingsPanel();
+    InitGraphicsSettingsPanel();
+    InitResolutionSettingsPanel();
+    InitScoringSettingsPanel();
+    HideSettingsSubpanels();
+    // Hiding every subpanel first and then showing index 0 leaves exactly one visible. This
+    // matches the Gameplay tab being marked selected below.
+    ShowSettingsSubpanel(controller.settingsPanels[0].gameObject);
+
+    var settingsPanelTransform = controller.settingsPanel.transform;
+
+    // Width is 95% of one settings column, for example 0.95 × 0.2 = 0.19 when the column is 0.2
+    // wide. Height follows the save button so rows line up.
+    settingsPanelButtonSize = new Vector2(settingsPanelDefs.settingsColumnWidth * 0.95f, saveButtonSize.y);
+
+    settingsPanelTitle = CreateUIElement<Text>(controller.infoLabelTextPrefab, position: new Vector2(0.5f, 0.9375f), scale: new Vector2(0.5f, 0.125f), targetTransform: settingsPanelTransform, text: "Settings", fontSize: 0.0625f, interactable: false);
+    settingsPanelTitle.alignment = TextAnchor.MiddleCenter;
+
+    // --- Settings subpanel buttons/toggles ---
+
+    // Row 1 buttons
+    showGameplaySettingsPanelButton = CreateUIElement<Button>(controller.buttonPrefab, position: new Vector2(0.1f, 0.8125f), scale: new Vector2(0.18f, 0.0625f), targetTransform: settingsPanelTransform, text: "Gameplay", fontSize: 0.03125f);
+    SettingsButtonController settingsPanelGameplayButtonController = showGameplaySettingsPanelButton.gameObject.AddComponent<SettingsButtonController>();
+    settingsPanelGameplayButtonController.Init(this, showGameplaySettingsPanelButton, "Gameplay");
+    // The listener looks up the SettingsButtonController at click time, so the component must
+    // already be added (line 81) before any click. MakeSelected runs before the subpanel is
+    // swapped.
+    showGameplaySettingsPanelButton.onClick.AddListener(() => { showGameplaySettingsPanelButton.GetComponent<SettingsButtonController>().MakeSelected(); ShowSettingsSubpanel(controller.settingsPanels[0].gameObject); });
+    // Marks Gameplay as the starting tab so the highlight agrees with subpanel 0, which is shown
+    // above.
+    settingsPanelGameplayButtonController.MakeSelected();
+    showEffectsSettingsPanelButton = CreateUIElement<Button>(controller.buttonPrefab, position: new Vector2(0.3f, 0.8125f), scale: new Vector2(0.18f, 0.0625f), targetTransform: settingsPanelTransform, text: "Word Effects", fontSize: 0.03125f);
+    SettingsButtonController settingsPanelEffectsButtonController = showEffectsSettingsPanelButton.gameObject.AddComponent<SettingsButtonController>();
+    settingsPanelEffectsButtonController.Init(this, showEffectsSettingsPanelButton, "Word Effects");
+    showEffectsSettingsPanelButton.onClick.AddListener(() => { showEffectsSettingsPanelButton.GetComponent<SettingsButtonController>().MakeSelected(); ShowSettingsSubpanel(controller.settingsPanels[1].gameObject); });
+    showGraphicsSettingsPanelButton = CreateUIElement<Button>(controller.buttonPrefab, position: new Vector2(0.5f, 0.8125f), scale: new Vector2(0.18f, 0.0625f), targetTransform: settingsPanelTransform, text: "Graphics/Layout", fontSize: 0.03125f);
+    SettingsButtonController settingsPanelGraphicsButtonController = showGraphicsSettingsPanelButton.gameObject.AddComponent<SettingsButtonController>();
+    settingsPanelGraphicsButtonController.Init(this, showGraphicsSettingsPanelButton, "Graphics/Layout");
+    showGraphicsSettingsPanelButton.onClick.AddListener(() => { showGraphicsSettingsPanelButton.GetComponent<SettingsButtonController>().MakeSelected(); ShowSettingsSubpanel(controller.settingsPanels[2].gameObject); });
+    showResolutionSettingsPanelButton = CreateUIElement<Button>(controller.buttonPrefab, position: new Vector2(0.7f, 0.8125f), scale: new Vector2(0.18f, 0.0625f), targetTransform: settingsPanelTransform, text: "Resolution", fontSize: 0.03125f);
+    SettingsButtonController settingsPanelResolutionButtonController = showResolutionSettingsPanelButton.gameObject.AddComponent<SettingsButtonController>();
+    settingsPanelResolutionButtonController.Init(this, showResolutionSettingsPanelButton, "Resolution");
+    showResolutionSettingsPanelButton.onClick.AddListener(() => { showResolutionSettingsPanelButton.GetComponent<SettingsButtonController>().MakeSelected(); ShowSettingsSubpanel(controller.settingsPanels[3].gameObject); });
+    showScoringSettingsPanelButton = CreateUIElement<Button>(controller.buttonPrefab, position: new Vector2(0.9f, 0.8125f), scale: new Vector2(0.18f, 0.0625f), targetTransform: settingsPanelTransform, text: "Scoring", fontSize: 0.03125f);
+    SettingsButtonController settingsPanelScoringButtonController = showScoringSettingsPanelButton.gameObject.AddComponent<SettingsButtonController>();
+    settingsPanelScoringButtonController.Init(this, showScoringSettingsPanelButton, "Scoring");
+    showScoringSettingsPanelButton.onClick.AddListener(() => { showScoringSettingsPanelButton.GetComponent<SettingsButtonController>().MakeSelected(); ShowSettingsSubpanel(controller.settingsPanels[4].gameObject); });
+    // Subpanel buttons for individual updates on other selections
+    settingsPanelButtons.Add(showGameplaySettingsPanelButton);
+    settingsPanelButtons.Add(showEffectsSettingsPanelButton);
+    settingsPanelButtons.Add(showGraphicsSettingsPanelButton);
+    settingsPanelButtons.Add(showResolutionSettingsPanelButton);
+    settingsPanelButtons.Add(showScoringSettingsPanelButton);
+
+    // CLOSE/SAVE BUTTON
+
+    closeSettingsPanelButton = this.CreateUIElement<Button>(controller.buttonPrefab, position: new Vector2(0.9166667f, 0.0625f), scale: new Vector2(0.125f, 0.0625f), targetTransform: settingsPanelTransform, text: "Save/Close", fontSize: 0.03125f);
+    // Closing is the only save path shown here; the button calls HideSettingsPanel.
+    closeSettingsPanelButton.onClick.AddListener(HideSettingsPanel);
+  }
+
+  /// <summary>
+  /// Builds subpanel 0: three number fields, each with a label at x 0.4 and a box at x 0.6,
+  /// followed by gameplay and chat-command switches.
+  /// </summary>
+  public void InitGameplaySettingsPanel()
+  {
+    var settingsPanelTransform = controller.settingsPanels[0].transform;
+
+    columnCountBox = CreateUIElement<InputField>(controller.inputFieldPrefab, position: new Vector2(0.6f, 0.75f), scale: new Vector2(0.05f, 0.052083332f), targetTransform: settingsPanelTransform, text: null, fontSize: 0.03125f);
+    // Text is set before the listener is attached, so filling in the stored value does not call
+    // UpdateColumnCount.
+    columnCountBox.text = controller.questionColumnCount.ToString();
+    columnCountBox.GetComponent<SetupFieldController>().associatedText = this.CreateUIElement<Text>(controller.infoLabelTextPrefab, position: new Vector2(0.4f, 0.75f), scale: new Vector2(0.2f, 0.125f), targetTransform: settingsPanelTransform, text: "# Onscreen columns (default 5):", fontSize: 0.02f);
+    // onValueChanged fires on every keystroke, so typing "12" calls the update with 1 and then
+    // with 12.
+    columnCountBox.onValueChanged.AddListener(delegate { 
+      // A cleared field gives "", which Convert.ToInt32 would reject with a FormatException, so
+      // empty text is skipped and the last value stays in effect.
+      if (columnCountBox.text != "")
+      {
+        controller.UpdateColumnCount(Convert.ToInt32(columnCountBox.text));
+      }
+      return;
+    });
+    // Tab moves through the fields in the order they are added here: columns, rows, then
+    // leaderboard.
+    tabbableSettingsInputs.Add(columnCountBox.GetComponent<SetupFieldController>());
+
+    rowCountBox = CreateUIElement<InputField>(controller.inputFieldPrefab, position: new Vector2(0.6f, 0.6875f), scale: new Vector2(0.05f, 0.052083332f), targetTransform: settingsPanelTransform, text: null, fontSize: 0.03125f);
+    // Set before the listener below for the same reason as the column box.
+    rowCountBox.text = controller.questionRowCount.ToString();
+    rowCountBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement<Text>(controller.infoLabelTextPrefab, position: new Vector2(0.4f, 0.6875f), scale: new Vector2(0.2f, 0.125f), targetTransform: settingsPanelTransform, text: "# Onscreen rows (default 10):", fontSize: 0.02f);
+    rowCountBox.onValueChanged.AddListener(delegate {
+    // An empty field is skipped so that clearing it mid-edit does not reach Convert.ToInt32.
+    if (rowCountBox.text != "")
+      {
+        controller.UpdateRowCount(Convert.ToInt32(rowCountBox.text));
+      }
+      return;
+    });
+    tabbableSettingsInputs.Add(rowCountBox.GetComponent<SetupFieldController>());
+
+    leaderboardLimitBox = CreateUIElement<InputField>(controller.inputFieldPrefab, position: new Vector2(0.6f, 0.625f), scale: new Vector2(0.05f, 0.052083332f), targetTransform: settingsPanelTransform, text: null, fontSize: 0.03125f);
+    // Set before the listener so the stored count is shown without triggering an update.
+    leaderboardLimitBox.text = controller.leaderboardEntryCount.ToString();
+    leaderboardLimitBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement<Text>(controller.infoLabelTextPrefab, position: new Vector2(0.4f, 0.625f), scale: new Vector2(0.2f, 0.125f), targetTransform: settingsPanelTransform, text: "# Places to show in leaderboards (default 5):", fontSize: 0.02f);
+    leaderboardLimitBox.onValueChanged.AddListener(delegate {
+    // An empty field is skipped; any other text is converted on each keystroke.
+    if (leaderboardLimitBox.text != "")
+    {
+      controller.UpdateLeaderboardEntryCounts(Convert.ToInt32(leaderboardLimitBox.text));
+    }
+    return;
+  });
+    tabbableSettingsInputs.Add(leaderboardLimitBox.GetComponent<SetupFieldController>());
+
+    // This is the size of the clickable label area. The next line gives the smaller switch that
+    // sits to its left.
+    Vector2 settingsToggleSize = new Vector2(0.2f, 0.0625f);
+    Vector2 settingsToggleToggleSize = new Vector2(0.08f, 0.05f);
+
+    // -- Settings panel gameplay/in-game buttons/toggles --
+    // Col 1
+    toggleEquivalentWordCountsByLengthButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.5f), togglePos: new Vector2(0.4f, 0.5f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Equivalent Word Counts by Length", tooltipText: "Use equivalent word counts when quizzing on a range of word lengths", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["equivalentWordCountsByLength"], action: ToggleEquivalentWordCountsByLength);
+    toggleAllowTeamSignupButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.5625f), togglePos: new Vector2(0.4f, 0.5625f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle allowing team signups", tooltipText: "Allow team signups via chat", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["allowTeamSignup"], action: ToggleAllowTeamSignup);
+    toggleShowLexiconSymbolsButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.375f), togglePos: new Vector2(0.4f, 0.375f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle lexicon symbols", tooltipText: "Show lexicon symbols", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showLexiconSymbols"], action: ToggleShowLexiconSymbols);
+    toggleUseConsonantsFirstAlphagramsButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.4375f), togglePos: new Vector2(0.4f, 0.4375f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle consonants-first alphagrams", tooltipText: "Use consonants-first alphagrams", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["useConsonantsFirstAlphagrams"], action: ToggleUseConsonantsFirstAlphagrams);
+    toggleEnableDefineCommandButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.3125f), togglePos: new Vector2(0.4f, 0.3125f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle !define command", tooltipText: "Enable !define command", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["enableDefineCommand"], action: ToggleEnableDefineCommand);
+    toggleEnableShuffleCommandButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.25f), togglePos: new Vector2(0.4f, 0.25f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle !shuffle command", tooltipText: "Enable !shuffle command", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["enableShuffleCommand"], action: ToggleEnableShuffleCommand);
+    toggleEnableShuffleCommandButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.6f, 0.1875f), togglePos: new Vector2(0.4f, 0.1875f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle !startswith/!endswith commands", tooltipText: "Enable !startswith/!endswith commands", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["enableStartsWithCommand"], action: ToggleEnableStartsWithCommand);
+  }
+    
+  /// <summary>
+  /// Builds subpanel 1: rows of min/max slider pairs, with min at x 0.3 and max at x 0.5, each row
+  /// 0.0625 below the one above.
+  /// </summary>
+  public void InitEffectsSettingsPanel()
+  {
+    Vector2 settingsLabelSize = new Vector2(0.19f, 0.03125f);
+    Transform settingsPanelTransform = controller.settingsPanels[1].transform;
+
+    // -- Settings panel effects/word feedback effects buttons/toggles --
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.3f, 0.75f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "minSpinSpeed", maxSettingName: "maxSpinSpeed", revertMinMaxOrder: false, labelText: "Min Spin Speed", tempLabelFontSize: 0.022727273f);
+    // The setting names are swapped and revertMinMaxOrder is true, so this slider edits the max
+    // setting and treats the min setting as the partner it is compared against.
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.5f, 0.75f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "maxSpinSpeed", maxSettingName: "minSpinSpeed", revertMinMaxOrder: true, labelText: "Max Spin Speed", tempLabelFontSize: 0.022727273f);
+
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.3f, 0.6875f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "minBounceVelocity", maxSettingName: "maxBounceVelocity", revertMinMaxOrder: false, labelText: "Min Bounce Velocity", tempLabelFontSize: 0.022727273f);
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.5f, 0.6875f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "maxBounceVelocity", maxSettingName: "minBounceVelocity", revertMinMaxOrder: true, labelText: "Max Bounce Velocity", tempLabelFontSize: 0.022727273f);
+
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.3f, 0.625f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "minFadeSpeed", maxSettingName: "maxFadeSpeed", revertMinMaxOrder: false, labelText: "Min Fade Speed", tempLabelFontSize: 0.022727273f);
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.5f, 0.625f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "maxFadeSpeed", maxSettingName: "minFadeSpeed", revertMinMaxOrder: true, labelText: "Max Fade Speed", tempLabelFontSize: 0.022727273f);
+
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.3f, 0.5625f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "minInvisibleDuration", maxSettingName: "maxInvisibleDuration", revertMinMaxOrder: false, labelText: "Min Invisible Duration", tempLabelFontSize: 0.022727273f);
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.5f, 0.5625f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "maxInvisibleDuration", maxSettingName: "minInvisibleDuration", revertMinMaxOrder: true, labelText: "Max Invisible Duration", tempLabelFontSize: 0.022727273f);
+
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.3f, 0.5f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "minHopDuration", maxSettingName: "maxHopDuration", revertMinMaxOrder: false, labelText: "Min Hop Duration", tempLabelFontSize: 0.022727273f);
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.5f, 0.5f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "maxHopDuration", maxSettingName: "minHopDuration", revertMinMaxOrder: true, labelText: "Max Hop Duration", tempLabelFontSize: 0.022727273f);
+
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.3f, 0.4375f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "minColorChangeDuration", maxSettingName: "maxColorChangeDuration", revertMinMaxOrder: false, labelText: "Min Color Change Duration", tempLabelFontSize: 0.022727273f);
+    CreateMinMaxSettingSliderUIElement(position: new Vector2(0.5f, 0.4375f), scale: settingsLabelSize, targetTransform: settingsPanelTransform, minSettingName: "maxColorChangeDuration", maxSettingName: "minColorChangeDuration", revertMinMaxOrder: true, labelText: "Max Color Change Duration", tempLabelFontSize: 0.022727273f);
+    // This runs only after every slider pair exists, since it sets up ranges across both sliders
+    // of each pair.
+    InitMinMaxSettingSliderMinMaxes();
+  }
+
+  /// <summary>
+  /// Builds subpanel 2: two columns of layout switches. In each, the switch sits 0.2 left of its
+  /// label, at x 0.2 and 0.6.
+  /// </summary>
+  public void InitGraphicsSettingsPanel()
+  {
+    Transform settingsPanelTransform = controller.settingsPanels[2].transform;
+
+    Vector2 settingsToggleSize = new Vector2(0.2f, 0.0625f);
+    Vector2 settingsToggleToggleSize = new Vector2(0.08f, 0.05f);
+
+    // -- Settings panel graphics/layout buttons/toggles --
+    toggleDarkModeButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.4f, 0.5f), togglePos: new Vector2(0.2f, 0.5f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Dark Mode", tooltipText: "Dark Mode", tempLabelFontSize: 0.02840909f, isOn: isDarkMode, action: ToggleDarkMode);
+    toggleBordersButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.4f, 0.5625f), togglePos: new Vector2(0.2f, 0.5625f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Question Borders", tooltipText: "Show question borders", tempLabelFontSize: 0.02840909f, isOn: showBorders, action: ToggleBorders);
+    toggleQuestionAlertsButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.4f, 0.625f), togglePos: new Vector2(0.2f, 0.625f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Question Alerts Before Skip", tooltipText: "Show warning (fade to red) on question before skip", tempLabelFontSize: 0.02840909f, isOn: showQuestionAlerts, action: ToggleQuestionAlerts);
+    // The switch reads as "show total count" while the setting stores "show only remaining", so
+    // the stored value is negated to set the initial state.
+    toggleShowOnlyRemainingAnswerCountButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.4f, 0.6875f), togglePos: new Vector2(0.2f, 0.6875f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Display of Total Answer Count", tooltipText: "Show total answer count on questions", tempLabelFontSize: 0.02840909f, isOn: !controller.settingsController.boolSettings["showOnlyRemainingAnswerCount"], action: ToggleShowOnlyRemainingAnswerCount);
+    toggleTwitchStatusLabelButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.4f, 0.75f), togglePos: new Vector2(0.2f, 0.75f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Twitch Status Display", tooltipText: "Show twitch status display", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showTwitchStatusLabel"], action: ToggleTwitchStatusLabel);
+    toggleSidebarButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.8f, 0.75f), togglePos: new Vector2(0.6f, 0.75f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Sidebar", tooltipText: "Show sidebar", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showSidebar"], action: ToggleSidebar);
+    toggleSubmittedAnswersBoxButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.8f, 0.6875f), togglePos: new Vector2(0.6f, 0.6875f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Submitted Answers Box", tooltipText: "Show submitted answers box", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showSubmittedAnswersBox"], action: ToggleSubmittedAnswersBox);
+    toggleLeaderboardButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.8f, 0.625f), togglePos: new Vector2(0.6f, 0.625f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Leaderboard", tooltipText: "Show leaderboard", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showLeaderboard"], action: ToggleLeaderboard);
+    toggleNopeboardButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.8f, 0.5625f), togglePos: new Vector2(0.6f, 0.5625f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Nopeboard", tooltipText: "Show nopeboard", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showNopeboard"], action: ToggleNopeboard);
+    toggleNiceboardButton = CreateSettingsToggleButtonUIElement(position: new Vector2(0.8f, 0.5f), togglePos: new Vector2(0.6f, 0.5f), scale: settingsToggleSize, togSize: settingsToggleToggleSize, targetTransform: settingsPanelTransform, text: "Toggle Niceboard", tooltipText: "Show niceboard", tempLabelFontSize: 0.02840909f, isOn: controller.settingsController.boolSettings["showNiceboard"], action: ToggleNiceboard);
+  }
+}
