@@ -390,9 +390,9 @@ public class DatabaseController
                 {
                     dbcmd.ExecuteNonQuery();
                 }
-                catch (SQLiteException e)
+                catch (SQLiteException ex)
                 {
-                    Debug.Log(e.Message);
+                    Debug.Log(ex.Message);
                 }
 
                 // Links the following word rows to the alphagram just inserted.
@@ -408,9 +408,9 @@ public class DatabaseController
                     {
                         dbcmdWords.ExecuteNonQuery();
                     }
-                    catch (SQLiteException e)
+                    catch (SQLiteException ex)
                     {
-                        Debug.Log(e.Message);
+                        Debug.Log(ex.Message);
                     }
                     currentCount++;
                 }

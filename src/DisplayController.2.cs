@@ -130,7 +130,7 @@ public partial class DisplayController : MonoBehaviour
         // HandleSetupBoolValueChanged expects.
         lengthToggle.onValueChanged.AddListener(HandleLengthToggle);
         lengthToggle.onValueChanged.AddListener((a) => {
-            HandleSetupBoolValueChanged("hasLengthLimit", lengthToggle);
+            HandleSetupBoolValueChanged("hasLengthLimit", lengthToggle, false);
         });
         // The order of additions to tabbableInputs sets the tab order across the panel, so fields
         // should be added in on-screen reading order.
@@ -205,7 +205,7 @@ public partial class DisplayController : MonoBehaviour
         probabilityToggle.SetIsOnWithoutNotify(controller.hasProbabilityLimit);
         probabilityToggle.onValueChanged.AddListener(HandleProbabilityToggle);
         probabilityToggle.onValueChanged.AddListener((a) => {
-            HandleSetupBoolValueChanged("hasProbabilityLimit", probabilityToggle);
+            HandleSetupBoolValueChanged("hasProbabilityLimit", probabilityToggle, false);
         });
         tabbableInputs.Add(probabilityToggle.GetComponent<SetupFieldController>());
 
@@ -474,7 +474,7 @@ public partial class DisplayController : MonoBehaviour
         isTimeIncrementToggle.SetIsOnWithoutNotify(controller.isTimeIncrement);
         isTimeIncrementToggle.onValueChanged.AddListener(HandleTimeIncrementToggle);
         isTimeIncrementToggle.onValueChanged.AddListener((a) => {
-            HandleSetupBoolValueChanged("isTimeIncrement", isTimeIncrementToggle);
+            HandleSetupBoolValueChanged("isTimeIncrement", isTimeIncrementToggle, false);
         });
         tabbableInputs.Add(isTimeIncrementToggle.GetComponent<SetupFieldController>());
 
@@ -532,7 +532,7 @@ public partial class DisplayController : MonoBehaviour
         skipMissedQuestionsToggle.SetIsOnWithoutNotify(controller.skipMissedQuestions);
         skipMissedQuestionsToggle.onValueChanged.AddListener(HandleSkipMissedQuestionsToggle);
         skipMissedQuestionsToggle.onValueChanged.AddListener((a) => {
-            HandleSetupBoolValueChanged("skipMissedQuestions", skipMissedQuestionsToggle);
+            HandleSetupBoolValueChanged("skipMissedQuestions", skipMissedQuestionsToggle, false);
         });
         tabbableInputs.Add(skipMissedQuestionsToggle.GetComponent<SetupFieldController>());
 
@@ -549,7 +549,7 @@ public partial class DisplayController : MonoBehaviour
         // This value is immediately replaced at the second SetIsOnWithoutNotify below.
         solveMissedQuestionsToggle.SetIsOnWithoutNotify(controller.skipMissedQuestions);
         solveMissedQuestionsToggle.onValueChanged.AddListener((a) => {
-            HandleSetupBoolValueChanged("solveMissedQuestions", solveMissedQuestionsToggle);
+            HandleSetupBoolValueChanged("solveMissedQuestions", solveMissedQuestionsToggle, false);
         });
         // This second call overrides the value set from skipMissedQuestions just above, so the
         // toggle ends up showing solveMissedQuestions. Neither call notifies, so the listener

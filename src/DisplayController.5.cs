@@ -23,7 +23,7 @@ public partial class DisplayController : MonoBehaviour
 		Vector2 buttonSize = new Vector2(newTempSize.x * 0.8f, ySpaceBetweenElements * 1.5f);
 		float buttonFontSize = buttonSize.y * 0.5f;
 		
-		ScrollRect tempReturnValue = CreateUIElement(controller.scrollViewPrefab, tempPosition, tempSize, targetTransform, isScrollView: false);
+		ScrollRect tempReturnValue = CreateUIElement(controller.scrollViewPrefab, tempPosition, tempSize, targetTransform);
 
 		TeamSetupBoxController tempController = tempReturnValue.gameObject.AddComponent<TeamSetupBoxController>();
 
@@ -39,7 +39,7 @@ public partial class DisplayController : MonoBehaviour
 		
 		Toggle tempIsEverybodyTeamToggle = CreateUIElement(controller.togglePrefab, tempPosition + new Vector2(tempSize.x/3, -(ySpaceBetweenElements * 6f + tempSize.y)), new Vector2(newTempSize.x/1.5f, ySpaceBetweenElements), targetTransform);
 		tempIsEverybodyTeamToggle.gameObject.GetComponent<ToggleController>().InitToggle(controller, tempIsEverybodyTeamToggle, "checkbox", "full");
-		tempIsEverybodyTeamToggle.GetComponent<SetupFieldController>().associatedText = CreateUIElement(controller.infoLabelTextPrefab, tempPosition + new Vector2(newTempSize.x + (tempSize.x/7), -(ySpaceBetweenElements * 6f + tempSize.y)), new Vector2(newTempSize.x * 2f, ySpaceBetweenElements), targetTransform, "Team is \"everybody else\"", 0.02631579f, tempAlignmnent: TextAnchor.MiddleLeft);
+		tempIsEverybodyTeamToggle.GetComponent<SetupFieldController>().associatedText = CreateUIElement(controller.infoLabelTextPrefab, tempPosition + new Vector2(newTempSize.x + (tempSize.x/7), -(ySpaceBetweenElements * 6f + tempSize.y)), new Vector2(newTempSize.x * 2f, ySpaceBetweenElements), targetTransform, "Team is \"everybody else\"", 0.02631579f, textAnchor: TextAnchor.MiddleLeft);
 		// Set without notify so the starting state does not trigger the everybody-team
 		// confirmation dialog.
 		tempIsEverybodyTeamToggle.SetIsOnWithoutNotify(false);
@@ -123,7 +123,7 @@ public partial class DisplayController : MonoBehaviour
     {
         Transform tempTransform = controller.twitchSetupPanel.transform;
         
-		twitchSetupPanelTitle = CreateUIElement(controller.infoLabelTextPrefab, new Vector2(0.5f, 0.9375f), new Vector2(0.5f, 0.125f), tempTransform, "Twitch Configuration", 0.0625f, tempAlignmnent: TextAnchor.MiddleCenter);
+		twitchSetupPanelTitle = CreateUIElement(controller.infoLabelTextPrefab, new Vector2(0.5f, 0.9375f), new Vector2(0.5f, 0.125f), tempTransform, "Twitch Configuration", 0.0625f, textAnchor: TextAnchor.MiddleCenter);
 
         twitchUsernameBox = CreateUIElement(controller.inputFieldPrefab, new Vector2(0.5f, 0.64285720f), new Vector2(0.25f, 0.06428572f), tempTransform, null, 0.02857143f);
         twitchUsernameBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement(controller.infoLabelTextPrefab, new Vector2(0.25f, 0.64285720f), new Vector2(0.25f, 0.071428575f), tempTransform, "Twitch Username:", 0.035f);
@@ -131,7 +131,7 @@ public partial class DisplayController : MonoBehaviour
         twitchChannelNameBox = CreateUIElement(controller.inputFieldPrefab, new Vector2(0.5f, 0.5714286f), new Vector2(0.25f, 0.06428572f), tempTransform, null, 0.02857143f);
         twitchChannelNameBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement(controller.infoLabelTextPrefab, new Vector2(0.25f, 0.5714286f), new Vector2(0.25f, 0.071428575f), tempTransform, "Twitch Channel Name:", 0.035f);
 
-        twitchOauthPasswordBox = CreateUIElement(controller.inputFieldPrefab, new Vector2(0.5f, 0.5f), new Vector2(0.25f, 0.06428572f), tempTransform, null, 0.02857143f, tempVerticalWrap: VerticalWrapMode.Overflow);
+        twitchOauthPasswordBox = CreateUIElement(controller.inputFieldPrefab, new Vector2(0.5f, 0.5f), new Vector2(0.25f, 0.06428572f), tempTransform, null, 0.02857143f, verticalWrapMode: VerticalWrapMode.Overflow);
         // Password content type hides the OAuth token while it is typed.
         twitchOauthPasswordBox.contentType = InputField.ContentType.Password;
         twitchOauthPasswordBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement(controller.infoLabelTextPrefab, new Vector2(0.25f, 0.5f), new Vector2(0.25f, 0.071428575f), tempTransform, "Twitch OAUTH:\n (include \"oauth:\")", 0.035f);

@@ -278,11 +278,6 @@ public partial class DisplayController : MonoBehaviour {
     public Resolution selectedResolution;
     public const int SHOW_ALL_WORDS_LIMIT = 1000;
 
-    public bool isFullScreen;
-
-    public bool showBorders;
-    public bool showQuestionAlerts;
-
     // Start is called before the first frame update
     void Start()
     {

@@ -560,7 +560,7 @@ public class GameController : MonoBehaviour
 
         GenerateTargetWordCounts();
 
-        if (gameStateController.currentGameType == GameType.Anagram)
+        if (gameStateController.currentGameType == GameType.Anagrams)
         {
             wordController.questionLoaderWorker.RunWorkerAsync();
         }
@@ -581,7 +581,7 @@ public class GameController : MonoBehaviour
 
     public void StopPregame()
     {
-        if (gameStateController.currentGameType == GameType.Anagram)
+        if (gameStateController.currentGameType == GameType.Anagrams)
         {
             wordController.questionLoaderWorker.CancelAsync();
         }
@@ -1255,7 +1255,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (gameStateController.currentGameType == GameType.Anagram)
+        if (gameStateController.currentGameType == GameType.Anagrams)
         {
             if (currentQuestions.ContainsKey(alpha))
             {
@@ -1600,7 +1600,7 @@ public class GameController : MonoBehaviour
         search = search.ToUpper();
 
         string alpha = "";
-        if (gameStateController.currentGameType == GameType.Anagram)
+        if (gameStateController.currentGameType == GameType.Anagrams)
         {
             alpha = GetAlpha(search);
         }
@@ -1635,7 +1635,7 @@ public class GameController : MonoBehaviour
         string message = null;
 
         string alpha;
-        if(gameStateController.currentGameType == GameType.Anagram)
+        if(gameStateController.currentGameType == GameType.Anagrams)
         {
             alpha = GetAlpha(search);
         }
@@ -1813,7 +1813,7 @@ public class GameController : MonoBehaviour
         search = search.ToUpper();
 
         string alpha;
-        if (gameStateController.currentGameType == GameType.Anagram)
+        if (gameStateController.currentGameType == GameType.Anagrams)
             alpha = GetAlpha(search);
         else if (gameStateController.currentGameType == GameType.Blanks)
             alpha = GetBlankAlpha(search);
@@ -1837,7 +1837,7 @@ public class GameController : MonoBehaviour
         search = search.ToUpper();
 
         string alpha;
-        if (gameStateController.currentGameType == GameType.Anagram)
+        if (gameStateController.currentGameType == GameType.Anagrams)
             alpha = GetAlpha(search);
         else if (gameStateController.currentGameType == GameType.Blanks)
             alpha = GetBlankAlpha(search);

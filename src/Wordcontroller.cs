@@ -119,7 +119,7 @@ public class WordController {
         int length;
 
         // The flag passed on is the inverse of isSolo.
-        if (controller.gameStateController.currentGameType == GameType.Normal) {
+        if (controller.gameStateController.currentGameType == GameType.Anagrams) {
             bool limitSolo = !controller.isSolo;
             if (controller.hasLengthLimit) {
                 if (controller.hasProbabilityLimit) {
@@ -164,7 +164,7 @@ public class WordController {
             KeyValuePair<string, Question> itemToAdd = questionWords.ElementAt(controller.rand.Next(0, questionWords.Count));
             // When balancing by length, a word whose length has met its target is rejected and the
             // slot retried. The word stays in the pool.
-            if (controller.hasEquivalentWordCountsByLength && controller.gameStateController.currentGameType == GameType.Normal 
+            if (controller.hasEquivalentWordCountsByLength && controller.gameStateController.currentGameType == GameType.Anagrams 
                     && controller.hasQuestionCount) {
 
                 length = itemToAdd.Key.Length;

@@ -13,13 +13,13 @@ public partial class DisplayController : MonoBehaviour
     public ScrollRect CreateLeaderboardBox(Leaderboard targetLeaderboard, Vector2 tempPosition, Vector2 tempSize, Vector2 tempLabelPosition, Vector2 tempLabelSize, Vector2 tempCellSize, Vector2 tempCellSpacing, Transform targetTransform, string tempTitle)
     {
         ScrollRect leaderboardScrollRect = CreateUIElement<ScrollRect>(prefab: controller.scrollViewPrefab, position: tempPosition, size: tempSize, parentTransform: targetTransform);
-        leaderboardScrollRect.GetComponent<ScrollViewController>().InitCellValues(cellSize: tempCellSize, cellSpacing: tempCellSpacing, topPadding: gameplayDefs.leaderboardTopPadding, leftPadding: gameplayDefs.leaderboardLeftPadding, cellLeftPadding: gameplayDefs.leaderboardCellLeftPadding);
-        Text leaderboardLabel = CreateUIElement<Text>(prefab: controller.infoLabelTextPrefab, position: tempLabelPosition, size: tempLabelSize, parentTransform: targetTransform, fontSize: gameplayDefs.leaderboardLabelFontSize, anchor: TextAnchor.MiddleCenter);
-        targetLeaderboard.SetLeaderboardBox(scrollRect: leaderboardScrollRect);
-        targetLeaderboard.SetTitleLabel(label: leaderboardLabel);
+        leaderboardScrollRect.GetComponent<ScrollViewController>().InitCellValues(tempCellSize: tempCellSize, tempCellSpacing: tempCellSpacing, tempTopPadding: gameplayDefs.leaderboardTopPadding, tempLeftPadding: gameplayDefs.leaderboardLeftPadding, tempCellLeftPadding: gameplayDefs.leaderboardCellLeftPadding);
+        Text leaderboardLabel = CreateUIElement<Text>(prefab: controller.infoLabelTextPrefab, position: tempLabelPosition, size: tempLabelSize, parentTransform: targetTransform, fontSize: gameplayDefs.leaderboardLabelFontSize, textAnchor: TextAnchor.MiddleCenter);
+        targetLeaderboard.SetLeaderboardBox(tempBox: leaderboardScrollRect);
+        targetLeaderboard.SetTitleLabel(tempLabel: leaderboardLabel);
         // The label height is passed as a whole number, so any fractional part of tempLabelSize.y
         // is dropped.
-        targetLeaderboard.SetTitleLabelHeight(labelHeight: (int)(tempLabelSize.y));
+        targetLeaderboard.SetTitleLabelHeight(tempTitleLabelHeight: (int)(tempLabelSize.y));
         targetLeaderboard.SetTitle(tempTitle: tempTitle);
         return leaderboardScrollRect;
     }
@@ -214,7 +214,7 @@ public partial class DisplayController : MonoBehaviour
                         // A fresh Leaderboard and scroll view are built for each active team. The
                         // team keeps a reference to it, and it is also kept in the controller's
                         // team list.
-                        Leaderboard leaderboard = new Leaderboard(rows: controller.leaderboardEntryCount,controller: controller,isTeamLeaderboard: true,team: tempTeam);
+                        Leaderboard leaderboard = new Leaderboard(tempEntryCount: controller.leaderboardEntryCount,tempController: controller,tempIsTeamLeaderboard: true,tempTeam: tempTeam);
                         ScrollRect tempTeamLeaderboard = CreateLeaderboardBox(
                             targetLeaderboard: leaderboard,
                             tempPosition: leaderboardPosition,
@@ -241,7 +241,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(0.9166667f,0.13125f),
             size: new Vector2(0.125f,0.0625f),
             parentTransform: parentTransform,
-            text: "Show All",
+            displayText: "Show All",
             fontSize: 0.03125f
         );
         showAllWordsSummaryPanelButton.onClick.AddListener(
@@ -270,7 +270,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(0.9166667f,0.0625f),
             size: new Vector2(0.125f,0.0625f),
             parentTransform: parentTransform,
-            text: "Close",
+            displayText: "Close",
             fontSize: 0.03125f
         );
         closeWordsSummaryPanelButton.onClick.AddListener(HideWordsSummaryPanel);
@@ -298,7 +298,7 @@ public partial class DisplayController : MonoBehaviour
         wordsSummaryBox.scrollSensitivity = 80;
         wordsSummaryLayout = wordsSummaryBox.GetComponentInChildren<GridLayoutGroup>();
         // Five columns 0.2 wide fill the full width of the box, together with the small spacing.
-        wordsSummaryBox.GetComponent<ScrollViewController>().InitCellValues(cellSize: new Vector2(0.2f,0.05f),cellSpacing: new Vector2(0.00083333335f,0.00083333335f), topPadding: gameplayDefs.leaderboardTopPadding, leftPadding: gameplayDefs.leaderboardLeftPadding, cellLeftPadding: gameplayDefs.leaderboardCellLeftPadding);
+        wordsSummaryBox.GetComponent<ScrollViewController>().InitCellValues(tempCellSize: new Vector2(0.2f,0.05f),tempCellSpacing: new Vector2(0.00083333335f,0.00083333335f), tempTopPadding: gameplayDefs.leaderboardTopPadding, tempLeftPadding: gameplayDefs.leaderboardLeftPadding, tempCellLeftPadding: gameplayDefs.leaderboardCellLeftPadding);
         wordsSummaryLayout.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
         wordsSummaryLayout.constraintCount = 5;
     }
@@ -374,7 +374,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(0.9166667f,0.0625f),
             size: new Vector2(0.125f,0.0625f),
             parentTransform: parentTransform,
-            text: "Close",
+            displayText: "Close",
             fontSize: 0.03125f
         );
         closeDictionariesPanelButton.onClick.AddListener(HideDictionariesPanel);
@@ -389,13 +389,13 @@ public partial class DisplayController : MonoBehaviour
         dictionariesSummaryLayout.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
         dictionariesSummaryLayout.constraintCount = 5;
         // Five cells of 4/30 come to 2/3, which matches the box width.
-        dictionariesSummaryBox.GetComponent<ScrollViewController>().InitCellValues(cellSize: new Vector2( 4/30f, 0.05f), cellSpacing: new Vector2(0.001f, 0.001f), topPadding: gameplayDefs.leaderboardTopPadding, leftPadding: gameplayDefs.leaderboardLeftPadding, cellLeftPadding: gameplayDefs.leaderboardCellLeftPadding);
+        dictionariesSummaryBox.GetComponent<ScrollViewController>().InitCellValues(tempCellSize: new Vector2( 4/30f, 0.05f), tempCellSpacing: new Vector2(0.001f, 0.001f), tempTopPadding: gameplayDefs.leaderboardTopPadding, tempLeftPadding: gameplayDefs.leaderboardLeftPadding, tempCellLeftPadding: gameplayDefs.leaderboardCellLeftPadding);
         CreateUIElement<Text>(
             prefab: controller.infoLabelTextPrefab,
             position: new Vector2(0.5f, 0.9375f),
             size: new Vector2(0.5f, 0.125f),
             parentTransform: parentTransform,
-            text: "Word Lists",
+            displayText: "Word Lists",
             fontSize: 0.0625f
         );
         CreateUIElement<Text>(
@@ -403,7 +403,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(11/12f, 23/24f),
             size: new Vector2(1/3f, 1/6f),
             parentTransform: parentTransform,
-            text: "Add a word list",
+            displayText: "Add a word list",
             fontSize: 0.05f
         );
         dictionaryFileFormatLabel = CreateUIElement<Text>(
@@ -411,7 +411,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(10/12f, 0.625f),
             size: new Vector2(1/4f, 1/6f),
             parentTransform: parentTransform,
-            text: DatabaseController.dictionaryFileFormatText,
+            displayText: DatabaseController.dictionaryFileFormatText,
             fontSize: 0.02f
         );
         dictionaryGenerationProgressLabel = CreateUIElement<Text>(
@@ -419,7 +419,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(11/12f, 1/3f),
             size: new Vector2(1/3f,1/6f),
             parentTransform: parentTransform,
-            text: "",
+            displayText: "",
             fontSize: 0.03f
         );
         dictionaryNameBox = CreateUIElement<InputField>(
@@ -443,7 +443,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(0.9255555f, 3/4f),
             size: new Vector2(0.105f,49f/840f),
             parentTransform: parentTransform,
-            text: "Choose File",
+            displayText: "Choose File",
             fontSize: 0.032083333f
         );
         showLoadDictionaryFileDialogButton.onClick.AddListener(() => controller.fileBrowserController.ShowLoadDictionaryFileDialog());
@@ -460,7 +460,7 @@ public partial class DisplayController : MonoBehaviour
             position: new Vector2(5/6f, 5f/12f),
             size: new Vector2(0.15f,49f/840f),
             parentTransform: parentTransform,
-            text: "Add Word List",
+            displayText: "Add Word List",
             fontSize: 0.032083333f
         );
         addDictionaryButton.onClick.AddListener(() => {
@@ -488,7 +488,7 @@ public partial class DisplayController : MonoBehaviour
                 // Commas and spaces are separators. Every other character becomes one extra
                 // lexicon symbol, so "x, y" gives ['x','y']. An empty box gives an empty list.
                 List<char> additionalDictionaryLexiconSymbols = new List<char>(additionalLexiconSymbolsBox.text.Replace(",",string.Empty).Replace(" ",string.Empty).ToCharArray());
-                controller.databaseController.GenerateDictionary(dictionaryName: dictionaryName,dictionaryLexicon: dictionaryLexicon,validFile: validFile,path: path,createTrieFromDictionary: createTrieFromDictionary,additionalDictionaryLexiconSymbols: additionalDictionaryLexiconSymbols);
+                controller.databaseController.GenerateDictionary(dictionaryName: dictionaryName,dictionaryLongName: dictionaryLexicon,isCustom: validFile,filePath: path,fileHasProbabilities: createTrieFromDictionary,additionalLexiconChars: additionalDictionaryLexiconSymbols);
             }
         });
         LoadDictionariesPanel();
