@@ -209,7 +209,8 @@ public class DatabaseController
                 dictionaryList = new StreamReader(filePath);
             }
             else {
-                return new DictionaryGenerationResult(false);
+                // The id goes with the failure, so the completion handler deletes the row made for it.
+                return new DictionaryGenerationResult(false) { dictionaryId = dictionaryId };
             }
 
             Dictionary<string, Question> alphagamMap = new Dictionary<string, Question>();
@@ -419,6 +420,9 @@ public class DatabaseController
             }
 
             transaction.Commit();
+            // Once the list's words are in, the words that streamed play leaves out are flagged.
+            dbcmd.CommandText = EXCLUDE_FROM_TWITCH_UPDATE_SQL;
+            dbcmd.ExecuteNonQuery();
             dictionaryList.Close();
             return new DictionaryGenerationResult(dictionaryId, wordCount, minWordLength, maxWordLength);
         }

@@ -388,6 +388,18 @@ public class GameController : MonoBehaviour
                 i++;
             }
         }
+
+        // A list imported while the game runs becomes the current one when the current id names no
+        // list, as the dropdown then shows it first.
+        if (!dictionaries.ContainsKey(dictionaryId) && settingsController != null && dictionaryIds.Count > 0)
+        {
+            dictionaryId = LookUpDictionaryId(0);
+            settingsController.SaveSetting("dictionaryId", dictionaryId);
+        }
+        if (dictionaries.ContainsKey(dictionaryId))
+        {
+            currentDictionary = dictionaries[dictionaryId];
+        }
     }
 
     public void InitGameTimer()
@@ -438,7 +450,7 @@ public class GameController : MonoBehaviour
         // even after changing dictionaries
         if (!dictionaries.ContainsKey(dictionaryId))
         {
-            dictionaryId = 1;
+            dictionaryId = LookUpDictionaryId(0);
             settingsController.SaveSetting("dictionaryId", dictionaryId);
         }
 
@@ -1129,7 +1141,7 @@ public class GameController : MonoBehaviour
             numberOfQuestions = questionCount;
         }
 
-        for (i = 0; i < numberOfQuestions; i++)
+        for (i = 0; i < numberOfQuestions && pendingQuestions.Count > 0; i++)
         {
             // ElementAt on a Dictionary walks the entries one by one, so each random pick takes
             // time proportional to the pool size.

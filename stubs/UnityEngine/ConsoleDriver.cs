@@ -15,6 +15,14 @@ namespace UnityEngine
 {
     public static class ConsoleDriver
     {
+        private sealed class DriverException : Exception
+        {
+            public DriverException(string message) : base(message) { }
+        }
+
+        private static float Number(string text) =>
+            float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : throw new DriverException("Not a number: " + text);
+
         private static readonly List<GameObject> numbered = new List<GameObject>();
         private static Action<string> pendingAnswer;
         private static TextWriter output = Console.Out;
@@ -85,15 +93,20 @@ namespace UnityEngine
                         break;
                     case "type": Type(rest); break;
                     case "key": Key(rest); break;
-                    case "wait": PlayerLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return;
+                    case "wait": PlayerLoop.Run(Number(rest)); return;
                     case "quit": Application.Quit(); return;
                     default: Print("Unknown command: " + command + " (screen, click N, set N text, type text, key K, wait S, quit)"); return;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            catch (DriverException e)
             {
                 Print(e.Message);
                 return;
+            }
+            catch (Exception e)
+            {
+                // A script's exception is logged and the game goes on, as in Unity.
+                Debug.LogException(e);
             }
             PlayerLoop.Frame();
         }
@@ -104,13 +117,13 @@ namespace UnityEngine
             text = text.Trim();
             if (int.TryParse(text, out int index))
             {
-                if (index < 1 || index > numbered.Count) throw new ArgumentException("No element " + index + " on the last screen");
+                if (index < 1 || index > numbered.Count) throw new DriverException("No element " + index + " on the last screen");
                 return numbered[index - 1];
             }
             Screen();
             GameObject found = numbered.FirstOrDefault(go => string.Equals(Label(go), text, StringComparison.OrdinalIgnoreCase))
                 ?? numbered.FirstOrDefault(go => Label(go).StartsWith(text, StringComparison.OrdinalIgnoreCase));
-            return found ?? throw new ArgumentException("Nothing on screen is labelled " + text);
+            return found ?? throw new DriverException("Nothing on screen is labelled " + text);
         }
 
         public static void Click(GameObject target)
@@ -138,27 +151,32 @@ namespace UnityEngine
         {
             if (target.GetComponent<InputField>() is InputField field)
             {
+                // As selecting all and typing: the first character replaces the old text.
                 field.Select();
-                field.text = "";
-                foreach (char ch in value) field.Type(ch);
+                if (value.Length == 0) field.text = "";
+                for (int i = 0; i < value.Length; i++)
+                {
+                    if (i == 0) field.SetTextWithoutNotify("");
+                    field.Type(value[i]);
+                }
                 field.EndEdit();
             }
             else if (target.GetComponent<Dropdown>() is Dropdown dropdown)
             {
                 int choice = int.TryParse(value, out int i) ? i : dropdown.options.FindIndex(o => string.Equals(o.text, value, StringComparison.OrdinalIgnoreCase));
-                if (choice < 0) throw new ArgumentException("No option " + value);
+                if (choice < 0) throw new DriverException("No option " + value);
                 dropdown.value = choice;
             }
-            else if (target.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            else if (target.GetComponent<Slider>() is Slider slider) slider.value = Number(value);
             else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = value == "on" || value == "1" || value == "true";
-            else throw new ArgumentException("Element cannot be set");
+            else throw new DriverException("Element cannot be set");
         }
 
         /// <summary>Types into the field that has focus, one character at a time.</summary>
         public static void Type(string text)
         {
             InputField field = EventSystem.selected == null ? null : EventSystem.selected.GetComponent<InputField>();
-            if (field == null || !field.gameObject.activeInHierarchy) throw new ArgumentException("No field has focus");
+            if (field == null || !field.gameObject.activeInHierarchy) throw new DriverException("No field has focus");
             foreach (char ch in text) field.Type(ch);
         }
 
@@ -169,7 +187,7 @@ namespace UnityEngine
             if (field != null && !field.gameObject.activeInHierarchy) field = null;
             foreach (string name in keys.Split('+'))
             {
-                if (!Enum.TryParse(name.Trim(), true, out KeyCode key)) throw new ArgumentException("Unknown key " + name);
+                if (!Enum.TryParse(name.Trim(), true, out KeyCode key)) throw new DriverException("Unknown key " + name);
                 Input.down.Add(key);
                 if (field == null) continue;
                 if (key == KeyCode.Return || key == KeyCode.KeypadEnter)
