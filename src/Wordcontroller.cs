@@ -295,15 +295,20 @@ public class WordController {
             newQuestion = blanksGameController.GenerateBlankQuestion(length, numBlanks, minAnswers, maxAnswers);
             // A null means nothing was generated. The loop retries with fresh random choices and
             // count does not grow.
+            // A draw that gives no new question counts toward maxLoop; past it in a row, the word
+            // list has no more questions of this kind to give.
             if (newQuestion == null) {
                 loopCount++;
+                if (loopCount > maxLoop) break;
                 continue;
             } else {
-                loopCount = 0;
                 // Don't include this question if we've seen it
                 if (blanksGameController.CheckWordAlreadyFound(newQuestion, seenWords)) {
+                    loopCount++;
+                    if (loopCount > maxLoop) break;
                     continue;
                 }
+                loopCount = 0;
             }
             // Add throws on a repeated alpha key, so duplicates must be screened by the check
             // above.
