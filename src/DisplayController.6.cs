@@ -150,6 +150,13 @@ public partial class DisplayController : MonoBehaviour
             "Show Words", gameplayDefs.largeButtonFontSize);
         this.showWordsSummaryButton.onClick.AddListener(this.ShowWordsSummaryPanel);
 
+        // STATS SUMMARY BUTTON
+        this.showStatsSummaryButton = this.CreateUIElement<Button>(this.controller.buttonPrefab,
+            new Vector2(gameplayDefs.sideBarWidth+gameplayDefs.topBarColumn*3+gameplayDefs.topBarHalfColumn, 1+gameplayDefs.topBarHalfAltRow-gameplayDefs.topBarAltRow*2),
+            gameplayDefs.largeButtonSize, panelTransform,
+            "Show Stats", gameplayDefs.largeButtonFontSize);
+        this.showStatsSummaryButton.onClick.AddListener(this.ShowStatsSummaryPanel);
+
         this.scrambleButton = this.CreateUIElement<Button>(this.controller.buttonPrefab,
             new Vector2(gameplayDefs.sideBarWidth+gameplayDefs.topBarColumn*3+gameplayDefs.topBarHalfColumn, 1+gameplayDefs.topBarHalfAltRow-gameplayDefs.topBarAltRow*2),
             gameplayDefs.largeButtonSize, panelTransform,

@@ -539,11 +539,13 @@ public partial class DisplayController : MonoBehaviour
         ShowGameplayRelatedPanels();
         ToggleStopButton(true);
         SetUIElementInvisible(showWordsSummaryButton.gameObject);
+        SetUIElementInvisible(showStatsSummaryButton.gameObject);
         SetUIElementInvisible(playAgainButton.gameObject);
         SetUIElementInvisible(continueButton.gameObject);
         SetUIElementVisible(refreshButton.gameObject);
         SetUIElementVisible(scrambleButton.gameObject);
         SetUIElementVisible(unscrambleButton.gameObject);
+        showingEffectsButtons = false;
         foreach (var item in effectsButtons)
         {
             item.gameObject.SetActive(false); 
@@ -565,6 +567,7 @@ public partial class DisplayController : MonoBehaviour
             ShowTopFinishers();
         }
         SetUIElementVisible(showWordsSummaryButton.gameObject);
+        SetUIElementVisible(showStatsSummaryButton.gameObject);
         SetUIElementVisible(playAgainButton.gameObject);
         // Continue is offered only while some answers remain unsolved.
         if (controller.totalCount != controller.correctCount)

@@ -236,6 +236,7 @@ namespace UnityEngine
                 if (go.GetComponent<Text>() is Text text && text.enabled && !string.IsNullOrWhiteSpace(text.text)) line = text.text.Replace("\n", " / ");
             }
             bool clickable = leaf || go.GetComponent<IPointerClickHandler>() != null;
+            leaf |= clickable;
             if (line != null || clickable)
             {
                 if (clickable)
