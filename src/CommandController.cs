@@ -446,7 +446,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_STARTS_WITH:
-                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1)
+                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1 && controller.enableStartsWithCommand)
                 {
                     bool endsWith = false;
                     string startsWithMessage = controller.GetStartsWithForQuestion(commandParameter1, endsWith);
@@ -457,7 +457,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_ENDS_WITH:
-                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1)
+                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1 && controller.enableStartsWithCommand)
                 {
                     bool endsWith = true;
                     string endsWithMessage = controller.GetStartsWithForQuestion(commandParameter1, endsWith);
