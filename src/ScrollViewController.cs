@@ -90,7 +90,7 @@ public class ScrollViewController : UIElement
     public override void UpdateSize()
     {
         base.UpdateSize();
-        GridLayoutGroup gridLayoutGroupRef = base.GetComponentInChildren<GridLayoutGroup>();
+        GridLayoutGroup gridLayoutGroupRef = base.GetComponentInChildren<GridLayoutGroup>(true);
         // Fractions times the screen size; a cell size of (0.1, 0.05) on a 1920x1080 screen gives
         // 192x54 pixels.
         gridLayoutGroupRef.cellSize = CellSize * new Vector2(displayController.screenWidth, displayController.screenHeight);
