@@ -99,6 +99,7 @@ public partial class DisplayController : MonoBehaviour
             screenHeight = System.Convert.ToInt32(screenHeightBox.text);
 
             Screen.SetResolution(screenWidth, screenHeight, isFullScreen);
+            doScreenUpdate = true;
         }
         else
         {
