@@ -44,8 +44,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
+        // As Unity's standalone player does, the last resolution is kept in PlayerPrefs and used on the next start.
+        public static int width => PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920);
+        public static int height => PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
         public static bool fullScreen { get; set; }
 
         public static Resolution[] resolutions => new[]
@@ -61,8 +62,8 @@ namespace UnityEngine
         public static void SetResolution(int newWidth, int newHeight, bool newFullScreen)
         {
             if (newWidth <= 0 || newHeight <= 0) return;
-            width = newWidth;
-            height = newHeight;
+            PlayerPrefs.SetInt("Screenmanager Resolution Width", newWidth);
+            PlayerPrefs.SetInt("Screenmanager Resolution Height", newHeight);
             fullScreen = newFullScreen;
         }
     }
