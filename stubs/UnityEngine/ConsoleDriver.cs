@@ -122,7 +122,8 @@ namespace UnityEngine
             }
             Screen();
             GameObject found = numbered.FirstOrDefault(go => string.Equals(Label(go), text, StringComparison.OrdinalIgnoreCase))
-                ?? numbered.FirstOrDefault(go => Label(go).StartsWith(text, StringComparison.OrdinalIgnoreCase));
+                ?? numbered.FirstOrDefault(go => Label(go).StartsWith(text, StringComparison.OrdinalIgnoreCase))
+                ?? numbered.FirstOrDefault(go => Label(go).Contains(text, StringComparison.OrdinalIgnoreCase));
             return found ?? throw new DriverException("Nothing on screen is labelled " + text);
         }
 

@@ -1,0 +1,99 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class SoloPlayTests
+    {
+        /// <summary>Imports the small list, sets the length range to it and presses Start.</summary>
+        private static TestGame Setup(string gameType)
+        {
+            TestGame game = new TestGame();
+            game.Import("Small", game.WordList("small.txt", WordListTests.SmallList));
+            game.Run("click OK", "click Close", "click " + gameType);
+            ConsoleDriver.Set(game.display.minWordLengthBox.gameObject, "3");
+            ConsoleDriver.Set(game.display.maxWordLengthBox.gameObject, "4");
+            return game;
+        }
+
+        private static void StartAndPressReady(TestGame game)
+        {
+            game.WaitUntil(() => game.controller.trieController.triesGenerated);
+            game.Run("click Start");
+            game.WaitUntil(() => game.display.readyButton.transform.localScale.x > 0);
+            game.Run("key Return");
+            Assert.Equal(GameState.Game, game.controller.gameStateController.currentGameState);
+        }
+
+        private static void Answer(TestGame game, string answer) => game.Run("type " + answer, "key Return");
+
+        private static string Submitted(TestGame game) =>
+            string.Join(" ", game.display.submittedAnswersBox.content.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+
+        [Fact]
+        public void AnAnagramGameCountsRightWrongAndRepeatedAnswersAndEndsWhenAllAreFound()
+        {
+            using TestGame game = Setup("Anagrams");
+            StartAndPressReady(game);
+            Assert.Equal(5, game.display.questionLabels.Count);
+            Answer(game, "cat");
+            Answer(game, "cat");
+            Answer(game, "cta");
+            Answer(game, "zzz");
+            Assert.Equal((1, 1), (game.controller.correctCount, game.controller.incorrectCount));
+            Assert.Equal("CAT CAT CTA", Submitted(game));
+            Assert.Contains("1 / 15", game.Screen());
+
+            foreach (string word in new[] { "act", "tac", "dog", "god", "tea", "eat", "ate", "stop", "pots", "tops", "spot", "opts", "post", "fags" })
+            {
+                Answer(game, word);
+            }
+            Assert.Equal(GameState.Postgame, game.controller.gameStateController.currentGameState);
+            string screen = game.Screen();
+            Assert.Contains("(Show Words)", screen);
+            Assert.Contains("(Show Stats)", screen);
+            Assert.DoesNotContain("(Continue)", screen);
+            game.Run("click Show Stats");
+            Assert.True(game.controller.statsSummaryPanel.activeSelf);
+        }
+
+        [Fact]
+        public void ABlanksGameAcceptsEveryFittingWordAndCountsAFullLengthNonWordAsWrong()
+        {
+            using TestGame game = Setup("Blanks");
+            StartAndPressReady(game);
+            Question rack = game.controller.currentQuestions.Values.First();
+            Assert.EndsWith("?", rack.alpha);
+            Answer(game, rack.words.Last().word);
+            Answer(game, rack.alphaWithoutBlanks + new string('Z', rack.numBlanks));
+            Answer(game, "QQ");
+            Assert.Equal((1, 1), (game.controller.correctCount, game.controller.incorrectCount));
+            game.Run("click Stop", "click Yes");
+            Assert.Equal(GameState.Postgame, game.controller.gameStateController.currentGameState);
+            Assert.Contains("(Continue)", game.Screen());
+        }
+
+        [Fact]
+        public void AWrongSettingGivesItsDialogAndDoesNotStart()
+        {
+            using TestGame game = Setup("Anagrams");
+            ConsoleDriver.Set(game.display.minWordLengthBox.gameObject, "5");
+            game.Run("click Start");
+            Assert.Equal("Maximum word length cannot be less than minimum word length", game.display.dialogText.text);
+            Assert.Equal(GameState.Setup, game.controller.gameStateController.currentGameState);
+        }
+
+        [Fact]
+        public void AQuestionLeftForTheSkipTimeIsSolvedAndTheGameEnds()
+        {
+            using TestGame game = Setup("Anagrams");
+            game.Run("click Auto-skip misses", "click Solve");
+            ConsoleDriver.Set(game.display.skipTimeBox.gameObject, "1");
+            ConsoleDriver.Set(game.display.skipAlertTimeBox.gameObject, "1");
+            StartAndPressReady(game);
+            game.WaitUntil(() => game.controller.gameStateController.currentGameState == GameState.Postgame, 5);
+            Assert.Equal(15, game.controller.skippedCount);
+        }
+    }
+}
