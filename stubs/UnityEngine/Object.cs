@@ -17,8 +17,9 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
-            if (aNull || bNull) return aNull && bNull;
+            // A destroyed object equals null, and two live references equal only themselves.
+            if (a is null) return b is null || b.destroyed;
+            if (b is null) return a.destroyed;
             return ReferenceEquals(a, b);
         }
 
