@@ -252,11 +252,16 @@ public class TwitchController : MonoBehaviour {
             return;
         }
 
+        // TWITCH_CHAT_SERVER=host:port points the connection at another server, such as a local
+        // stand-in; by default it goes to Twitch.
+        string[] server = (Environment.GetEnvironmentVariable("TWITCH_CHAT_SERVER") ?? twitchUrl + ":" + twitchPort).Split(':');
+        string serverUrl = server[0];
+        int serverPort = int.Parse(server[1]);
         try
         {
             // The constructor connects synchronously, so the main thread blocks until the socket
             // opens or fails.
-            twitch = new TcpClient(twitchUrl, twitchPort);
+            twitch = new TcpClient(serverUrl, serverPort);
             LogAction("Initializing connection to Twitch");
         }
         catch (SocketException e)
@@ -277,7 +282,7 @@ public class TwitchController : MonoBehaviour {
             {
                 // The host name given here must match the server certificate for the handshake to
                 // succeed.
-                sslStream.AuthenticateAsClient(twitchUrl);
+                sslStream.AuthenticateAsClient(serverUrl);
             }
             catch (AuthenticationException e)
             {
