@@ -193,29 +193,23 @@ public class TwitchController : MonoBehaviour {
 
     private void InputProcedure()
     {
-        // Busy-polls DataAvailable on the raw socket stream, while reading goes through the TLS
-        // reader.
-        while (!stopThreads && twitch.Connected)
+        // Blocks in ReadLine on the TLS reader, which also hands over lines it has already
+        // buffered, until the connection closes.
+        try
         {
-            if (networkStream.DataAvailable)
+            while (!stopThreads && (receivedData = reader.ReadLine()) != null)
             {
-
-                try
-                {
-                    receivedData = reader.ReadLine();
-                }
-				catch (SocketException e)
-				{
-                    LogAction("Socketexception while reading network stream: " + e.Message);
-				}
-                catch (IOException e)
-				{
-                    LogAction("IOException while reading network stream: " + e.Message);
-				}
-                // After a read exception receivedData still holds the previous line, which is
-                // analysed again.
                 AnalyzeLine(receivedData);
             }
+        }
+        catch (SocketException e)
+        {
+            LogAction("Socketexception while reading network stream: " + e.Message);
+        }
+        catch (IOException e)
+        {
+            // A connection closed on purpose also ends a blocked read with this exception.
+            if (!stopThreads) LogAction("IOException while reading network stream: " + e.Message);
         }
     }
 
@@ -321,6 +315,9 @@ public class TwitchController : MonoBehaviour {
                 // would end it at once.
                 stopThreads = false;
                 inputThread = new Thread(() => InputProcedure());
+                // A background thread, so a read still waiting does not keep the program running
+                // after quitting.
+                inputThread.IsBackground = true;
 
                 inputThread.Start();
                 LogAction("created input thread: " + inputThread.ToString());
