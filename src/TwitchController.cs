@@ -62,7 +62,8 @@ public class TwitchController : MonoBehaviour {
             return;
         }
 
-        if (twitch != null)
+        // A connection closed on purpose sets stopThreads, so only an unexpected drop reconnects.
+        if (twitch != null && !stopThreads)
         {
             if (twitch.Connected)
             {
