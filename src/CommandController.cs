@@ -269,12 +269,36 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_LEADERBOARD:
-                // These board commands are registered and listed to chat but currently send no
-                // reply.
+                if (currentState == GameState.Postgame || currentState == GameState.Game)
+                {
+                    Leaderboard board = controller.correctLeaderboard;
+                    string title = "Leaderboard";
+                    // With teams, a team number picks that team's board.
+                    if (numParameters1 && controller.teamController.hasTeams)
+                    {
+                        Team team = controller.teamController.FindTeamByNumber(ConvertParameterToInteger(commandParameter1) ?? 0);
+                        if (team == null || !team.isActive)
+                        {
+                            SendMessageToTwitch("Could not find team " + commandParameter1);
+                            break;
+                        }
+                        board = team.leaderboard;
+                        title = team.name;
+                    }
+                    SendMessageToTwitch(GetTopXString(title, board));
+                }
                 break;
             case COMMAND_NOPEBOARD:
+                if (currentState == GameState.Postgame || currentState == GameState.Game)
+                {
+                    SendMessageToTwitch(GetTopXString("Nopeboard", controller.incorrectLeaderboard));
+                }
                 break;
             case COMMAND_NICEBOARD:
+                if (currentState == GameState.Postgame || currentState == GameState.Game)
+                {
+                    SendMessageToTwitch(GetTopXString("Niceboard", controller.niceLeaderboard));
+                }
                 break;
             case COMMAND_NICE:
                 if(controller.gameActive && numParameters1 && controller.settingsController.boolSettings["showNiceboard"])
@@ -547,6 +571,20 @@ public class CommandController : MonoBehaviour
     }
 
     /// <summary>
+    /// Lists the board's top entries, as many as it shows, e.g. "Leaderboard: 1. name (7), 2. other
+    /// (5)".
+    /// </summary>
+    public string GetTopXString(string title, Leaderboard board)
+    {
+        List<string> entries = new List<string>();
+        foreach (KeyValuePair<string, LeaderboardEntry> entry in board.GetTopX(board.entryCount))
+        {
+            entries.Add((entries.Count + 1) + ". " + entry.Key + " (" + entry.Value.score + ")");
+        }
+        return title + ": " + String.Join(", ", entries);
+    }
+
+    /// <summary>
     /// Longer messages are cut to 475 characters and the 20-character " (message truncated)" is
     /// appended, giving 495, under the 500 limit.
     /// </summary>
@@ -562,8 +600,7 @@ public class CommandController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns null for non-numeric text; int.Parse also throws OverflowException for values
-    /// outside the int range, and that exception is not caught here.
+    /// Returns null for non-numeric text and for values outside the int range.
     /// </summary>
     public int? ConvertParameterToInteger(string parameter)
     {
@@ -571,7 +608,7 @@ public class CommandController : MonoBehaviour
         try
         {
             toReturn = int.Parse(parameter);
-        } catch(FormatException)
+        } catch(Exception e) when (e is FormatException || e is OverflowException)
         {
             // do nothing
         }
