@@ -205,6 +205,8 @@ public class TeamSetupBoxController : MonoBehaviour, IResizable
     public void ClearTeam()
     {
         displayController.ClearScrollView(setupBox);
+        // The cells go with the scroll view, so FindMemberCell must not meet them afterwards.
+        setupBoxCells.Clear();
 
         // need to clear member list on the team too
         team.ClearMembers();
