@@ -53,18 +53,15 @@ public partial class DisplayController : MonoBehaviour
         else
         {
             if (controller.settingsController.boolSettings["showSubmittedAnswersBox"]) {rowCount++;}
-            // With teams, each team takes a row and the correct, nope and nice boards are not
-            // counted. All of them are still shown below if their settings are on.
+            // With teams, each team takes a row as well as the correct, nope and nice boards that
+            // are shown below.
             if (controller.teamController.hasTeams)
             {
                 rowCount += controller.teamController.teamCount;
             }
-            else
-            {
-                if (controller.settingsController.boolSettings["showLeaderboard"]) {rowCount++;}
-                if (controller.settingsController.boolSettings["showNopeboard"]) {rowCount++;}
-                if (controller.settingsController.boolSettings["showNiceboard"]) {rowCount++;}
-            }
+            if (controller.settingsController.boolSettings["showLeaderboard"]) {rowCount++;}
+            if (controller.settingsController.boolSettings["showNopeboard"]) {rowCount++;}
+            if (controller.settingsController.boolSettings["showNiceboard"]) {rowCount++;}
         }
         gameplayDefs.SideBarRowCount = rowCount;
         gameplayDefs.CalculateValues();
