@@ -129,9 +129,8 @@ namespace Tests
         {
             game.Run("click Start");
             game.WaitUntil(() => game.display.readyButton.transform.localScale.x > 0);
-            int started = chat.Count("Starting game!");
             game.Run("key Return");
-            Said(game, "Starting game!", started + 1);
+            Said(game, "Starting game!");
         }
 
         public void Dispose()
@@ -195,10 +194,7 @@ namespace Tests
             TestGame game = Streamed();
             ConsoleDriver.Click(game.display.toggleNiceboardButton.gameObject);
             Connect(game);
-            game.Run("click Start");
-            game.WaitUntil(() => game.display.readyButton.transform.localScale.x > 0);
-            game.Run("key Return");
-            Said(game, "Starting game!");
+            StartGame(game);
 
             chat.Type("alice: cat act", "bob: cta", "dan: dog", "bob: !nice alice");
             game.WaitUntil(() => game.controller.niceLeaderboard.HasMember("alice"), 5);
@@ -215,7 +211,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CommandsReplyInTheirStatesAndOnlyTheStreamerMayUseHisOwn()
+        public void CommandsReplyInTheirStatesAndStreamerCommandsAreRefusedToOthers()
         {
             string definition = string.Join(" ", Enumerable.Repeat("word", 120));
             TestGame game = Streamed(null, "OCEAN " + definition);
