@@ -62,7 +62,8 @@ public class TwitchController : MonoBehaviour {
             return;
         }
 
-        if (twitch != null)
+        // A connection closed on purpose sets stopThreads, so only an unexpected drop reconnects.
+        if (twitch != null && !stopThreads)
         {
             if (twitch.Connected)
             {
@@ -193,29 +194,23 @@ public class TwitchController : MonoBehaviour {
 
     private void InputProcedure()
     {
-        // Busy-polls DataAvailable on the raw socket stream, while reading goes through the TLS
-        // reader.
-        while (!stopThreads && twitch.Connected)
+        // Blocks in ReadLine on the TLS reader, which also hands over lines it has already
+        // buffered, until the connection closes.
+        try
         {
-            if (networkStream.DataAvailable)
+            while (!stopThreads && (receivedData = reader.ReadLine()) != null)
             {
-
-                try
-                {
-                    receivedData = reader.ReadLine();
-                }
-				catch (SocketException e)
-				{
-                    LogAction("Socketexception while reading network stream: " + e.Message);
-				}
-                catch (IOException e)
-				{
-                    LogAction("IOException while reading network stream: " + e.Message);
-				}
-                // After a read exception receivedData still holds the previous line, which is
-                // analysed again.
                 AnalyzeLine(receivedData);
             }
+        }
+        catch (SocketException e)
+        {
+            LogAction("Socketexception while reading network stream: " + e.Message);
+        }
+        catch (IOException e)
+        {
+            // A connection closed on purpose also ends a blocked read with this exception.
+            if (!stopThreads) LogAction("IOException while reading network stream: " + e.Message);
         }
     }
 
@@ -252,11 +247,16 @@ public class TwitchController : MonoBehaviour {
             return;
         }
 
+        // TWITCH_CHAT_SERVER=host:port points the connection at another server, such as a local
+        // stand-in; by default it goes to Twitch.
+        string[] server = (Environment.GetEnvironmentVariable("TWITCH_CHAT_SERVER") ?? twitchUrl + ":" + twitchPort).Split(':');
+        string serverUrl = server[0];
+        int serverPort = int.Parse(server[1]);
         try
         {
             // The constructor connects synchronously, so the main thread blocks until the socket
             // opens or fails.
-            twitch = new TcpClient(twitchUrl, twitchPort);
+            twitch = new TcpClient(serverUrl, serverPort);
             LogAction("Initializing connection to Twitch");
         }
         catch (SocketException e)
@@ -277,7 +277,7 @@ public class TwitchController : MonoBehaviour {
             {
                 // The host name given here must match the server certificate for the handshake to
                 // succeed.
-                sslStream.AuthenticateAsClient(twitchUrl);
+                sslStream.AuthenticateAsClient(serverUrl);
             }
             catch (AuthenticationException e)
             {
@@ -316,6 +316,9 @@ public class TwitchController : MonoBehaviour {
                 // would end it at once.
                 stopThreads = false;
                 inputThread = new Thread(() => InputProcedure());
+                // A background thread, so a read still waiting does not keep the program running
+                // after quitting.
+                inputThread.IsBackground = true;
 
                 inputThread.Start();
                 LogAction("created input thread: " + inputThread.ToString());
