@@ -208,6 +208,15 @@ namespace Tests
             Said(game, "Game over!");
             screen = game.Screen();
             Assert.Contains("1st place: carol (5)\n  2nd place: alice (2)\n  3rd place: dan (1)", screen);
+
+            // The stats summary lists each player; a words-solved cell shows that player's words.
+            game.Run("click Show Stats");
+            Assert.Contains("alice", game.Screen());
+            ConsoleDriver.Click(game.display.playerStatsSummaryBox.content.GetComponentsInChildren<PlayerStatsCellClicker>()
+                .First(c => c.playerStats == game.controller.statsController.playerStats["alice"] && c.statsCellType == StatsCellTypes.WordsSolved).gameObject);
+            Assert.Equal("CAT, ACT", game.display.statsSummaryText.text);
+            game.Run("click Show Session Stats");
+            Assert.Contains("(Show Quiz Stats)", game.Screen());
         }
 
         [Fact]
