@@ -120,10 +120,12 @@ namespace UnityEngine
                 if (index < 1 || index > numbered.Count) throw new DriverException("No element " + index + " on the last screen");
                 return numbered[index - 1];
             }
-            Screen();
-            GameObject found = numbered.FirstOrDefault(go => string.Equals(Label(go), text, StringComparison.OrdinalIgnoreCase))
-                ?? numbered.FirstOrDefault(go => Label(go).StartsWith(text, StringComparison.OrdinalIgnoreCase))
-                ?? numbered.FirstOrDefault(go => Label(go).Contains(text, StringComparison.OrdinalIgnoreCase));
+            // Looked up on the screen as it is now, without renumbering the last listing.
+            List<GameObject> visible = new List<GameObject>();
+            Screen(visible);
+            GameObject found = visible.FirstOrDefault(go => string.Equals(Label(go), text, StringComparison.OrdinalIgnoreCase))
+                ?? visible.FirstOrDefault(go => Label(go).StartsWith(text, StringComparison.OrdinalIgnoreCase))
+                ?? visible.FirstOrDefault(go => Label(go).Contains(text, StringComparison.OrdinalIgnoreCase));
             return found ?? throw new DriverException("Nothing on screen is labelled " + text);
         }
 
@@ -202,19 +204,21 @@ namespace UnityEngine
         }
 
         /// <summary>The visible panels' texts, buttons, toggles, fields, dropdowns and sliders; the interactive ones numbered.</summary>
-        public static string Screen()
+        public static string Screen() => Screen(numbered);
+
+        private static string Screen(List<GameObject> listed)
         {
-            numbered.Clear();
+            listed.Clear();
             StringBuilder sb = new StringBuilder();
             foreach (GameObject root in PlayerLoop.Roots())
             {
                 if (!root.activeSelf) continue;
-                foreach (Transform child in root.transform) Describe(child.gameObject, sb, true);
+                foreach (Transform child in root.transform) Describe(child.gameObject, sb, true, listed);
             }
             return sb.ToString().TrimEnd();
         }
 
-        private static void Describe(GameObject go, StringBuilder sb, bool isPanel)
+        private static void Describe(GameObject go, StringBuilder sb, bool isPanel, List<GameObject> listed)
         {
             if (!go.activeSelf || go.transform.localScale.x == 0 || go.transform.localScale.y == 0) return;
             if (isPanel && go.transform.childCount > 0) sb.AppendLine("== " + go.name + " ==");
@@ -242,9 +246,9 @@ namespace UnityEngine
             {
                 if (clickable)
                 {
-                    numbered.Add(go);
+                    listed.Add(go);
                     if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) line += " (disabled)";
-                    line = "[" + numbered.Count + "] " + (line ?? Label(go));
+                    line = "[" + listed.Count + "] " + (line ?? Label(go));
                 }
                 sb.AppendLine("  " + line);
             }
@@ -252,7 +256,7 @@ namespace UnityEngine
             // Reading order: rows from the top of the screen down, each row left to right.
             foreach (Transform child in go.transform.children.OrderBy(t => -Mathf.Round(t.position.y)).ThenBy(t => t.position.x).ToList())
             {
-                Describe(child.gameObject, sb, false);
+                Describe(child.gameObject, sb, false, listed);
             }
         }
 
