@@ -65,8 +65,9 @@ namespace Tests
             StartAndPressReady(game);
             Question rack = game.controller.currentQuestions.Values.First();
             Assert.EndsWith("?", rack.alpha);
-            Answer(game, rack.words.Last().word);
+            // The wrong guess goes first, while the rack is surely still on screen.
             Answer(game, rack.alphaWithoutBlanks + new string('Z', rack.numBlanks));
+            Answer(game, rack.words.Last().word);
             Answer(game, "QQ");
             Assert.Equal((1, 1), (game.controller.correctCount, game.controller.incorrectCount));
             game.Run("click Stop", "click Yes");
