@@ -136,7 +136,12 @@ namespace UnityEngine
                 Print("Not interactable");
                 return;
             }
-            if (target.GetComponent<Button>() is Button button) button.onClick.Invoke();
+            if (target.GetComponent<Button>() is Button button)
+            {
+                // As a mouse click does, the button takes the focus from the field that had it.
+                button.Select();
+                button.onClick.Invoke();
+            }
             else if (target.GetComponent<Toggle>() is Toggle toggle)
             {
                 if (!(toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff)) toggle.isOn = !toggle.isOn;
