@@ -267,12 +267,11 @@ namespace UnityEngine
 
         private static string Label(GameObject go)
         {
+            if (go.GetComponent<InputField>() is InputField field) return field.text;
             IEnumerable<string> texts = go.GetComponentsInChildren<Text>()
-                .Where(t => t.enabled && !string.IsNullOrWhiteSpace(t.text) && !(go.GetComponent<InputField>() is InputField f && (f.placeholder == t || f.textComponent == t)))
+                .Where(t => t.enabled && !string.IsNullOrWhiteSpace(t.text))
                 .Select(t => t.text.Replace("\n", " / "));
-            string label = string.Join(" ", texts);
-            if (go.GetComponent<InputField>() is InputField field) label = field.text;
-            return label;
+            return string.Join(" ", texts);
         }
     }
 }
