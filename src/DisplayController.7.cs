@@ -643,9 +643,9 @@ public partial class DisplayController : MonoBehaviour
             SetUIElementVisible(refreshTwitchConnectionButton.gameObject);
             SetUIElementVisible(twitchConnectionLabel.gameObject);
             isSoloToggle.SetIsOnWithoutNotify(false);
-            // Connecting and disconnecting happen on every mode click, even when the mode stays
+            // Reconnecting and disconnecting happen on every mode click, even when the mode stays
             // the same.
-            controller.twitchController.ConnectToTwitch();
+            controller.twitchController.RefreshTwitchConnection();
         } else //never called with isOn == false, which is why I checked for isTwitchToggle instead
         {
             controller.isSolo = true;

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The on-screen tile of one question: its alphagram, its answers-remaining count and its own
-/// clock, which alerts and then skips or solves a question left unsolved for the skip time.
+/// clock, which times each answer and, with auto-skip on, alerts and then skips or solves a question
+/// left unsolved for the skip time.
 /// </summary>
 public class QuestionLabel : UIElement
 {
@@ -45,13 +46,17 @@ public class QuestionLabel : UIElement
 
     void Update()
     {
-        if (isEmpty || currentQuestion == null || !controller.gameActive || !controller.skipMissedQuestions)
+        if (isEmpty || currentQuestion == null || !controller.gameActive)
         {
             return;
         }
 
         float previousTime = timeElapsed;
         timeElapsed += Time.deltaTime;
+        if (!controller.skipMissedQuestions)
+        {
+            return;
+        }
 
         // The alert starts skipAlertTime seconds before the skip, once per question.
         float alertStart = controller.skipTime - controller.skipAlertTime;

@@ -21,7 +21,6 @@ public class TwitchController : MonoBehaviour {
     TcpClient twitch;
     NetworkStream networkStream;
 
-    StreamReader reader;
     StreamWriter writer;
 
     Thread inputThread;
@@ -192,7 +191,7 @@ public class TwitchController : MonoBehaviour {
         
     }
 
-    private void InputProcedure()
+    private void InputProcedure(StreamReader reader)
     {
         // Blocks in ReadLine on the TLS reader, which also hands over lines it has already
         // buffered, until the connection closes.
@@ -295,7 +294,7 @@ public class TwitchController : MonoBehaviour {
                 twitch.Close();
                 return;
             }
-            reader = new StreamReader(sslStream);
+            StreamReader reader = new StreamReader(sslStream);
             writer = new StreamWriter(sslStream);
             // IRC lines end in CRLF, so the platform default newline is not used.
             writer.NewLine = "\r\n";
@@ -315,7 +314,7 @@ public class TwitchController : MonoBehaviour {
                 // Reset before starting the thread, otherwise a stop flag left from a disconnect
                 // would end it at once.
                 stopThreads = false;
-                inputThread = new Thread(() => InputProcedure());
+                inputThread = new Thread(() => InputProcedure(reader));
                 // A background thread, so a read still waiting does not keep the program running
                 // after quitting.
                 inputThread.IsBackground = true;

@@ -22,7 +22,7 @@ public class WordController {
     public static int globalMaxWordLength = 15;
     public static int globalMaxBlankCount = 4;
     /// <summary>
-    /// Number of rejected draws in a row in the pending loop after which the target counts are
+    /// Number of rejected draws in a row in either loop after which the target counts are
     /// regenerated.
     /// </summary>
     public static int wordLengthEqualityLoopLimit = 1000;
@@ -155,6 +155,8 @@ public class WordController {
 		progress = 0.0f;
 
         length = 0;
+        int equalityLoopCount = 0;
+        List<int> failedPairs = new List<int>();
         i = 0;
         for(; i < loopCount; i++) {
             // Stops early when the pool runs dry, so fewer than loopCount questions may be shown.
@@ -171,9 +173,15 @@ public class WordController {
                 // Both count tables are indexed by word length, so they need an entry for every
                 // length in the pool.
                 if (controller.wordCountsByLength[length] < controller.targetWordCountsByLength[length]) {
+                    equalityLoopCount = 0;
                     controller.wordCountsByLength[length] += 1;
                 } else {
                     i--;
+                    equalityLoopCount++;
+                    if (equalityLoopCount > wordLengthEqualityLoopLimit) {
+                        failedPairs.Add(length);
+                        controller.RegenerateTargetWordCounts(failedPairs);
+                    }
                     continue;
                 }
             }
@@ -200,8 +208,6 @@ public class WordController {
         } else {
             // Only the pending share remains; e.g. 50 questions with 8 already placed leaves 42.
             int numLeft = controller.questionCount - curQ;
-            int equalityLoopCount = 0;
-            List<int> failedPairs = new List<int>();
             // Choose a random subset out of the remaining questions and add it to pendingQuestions list
             i = 0;
             for (; i < numLeft; i++) {

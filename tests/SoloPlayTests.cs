@@ -59,6 +59,30 @@ namespace Tests
         }
 
         [Fact]
+        public void EqualCountsByLengthStillLoadWhenALengthHasNoWords()
+        {
+            using TestGame game = new TestGame();
+            game.Import("Gaps", game.WordList("gaps.txt", "ACT", "CAT", "TAC", "STOP", "POTS", "RATE", "TEAR", "LISTEN", "SILENT"));
+            game.Run("click OK", "click Close");
+            ConsoleDriver.Set(game.display.minWordLengthBox.gameObject, "3");
+            ConsoleDriver.Set(game.display.maxWordLengthBox.gameObject, "6");
+            ConsoleDriver.Set(game.display.questionCountBox.gameObject, "5");
+            StartAndPressReady(game);
+            Assert.Equal(new[] { "ACT", "AERT", "EILNST", "OPST" }, game.controller.currentQuestions.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void TheWordsSummaryShowsTheTimeAWordTookWithoutAutoSkip()
+        {
+            using TestGame game = Setup("Anagrams");
+            StartAndPressReady(game);
+            game.Run("wait 2.2");
+            Answer(game, "dog");
+            game.Run("click Stop", "click Yes", "click Show Words");
+            Assert.Contains("DOG\n  0\n  2s", game.Screen());
+        }
+
+        [Fact]
         public void ABlanksGameAcceptsEveryFittingWordAndCountsAFullLengthNonWordAsWrong()
         {
             using TestGame game = Setup("Blanks");

@@ -189,6 +189,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TwitchModeClickedAgainWhileConnectedReconnectsOnceAndChatIsStillAnswered()
+        {
+            TestGame game = Streamed();
+            Connect(game);
+            int ready = chat.Count("Ready to start!");
+            ConsoleDriver.Click(game.display.isTwitchToggle.gameObject);
+            Said(game, "Ready to start!", ready + 1);
+            chat.Type("x: !infiniwords_about", "x: !infiniwords_help");
+            Said(game, "Solve anagrams by typing answers in chat.");
+            game.Run("wait 0.3");
+            Assert.Equal((ready + 1, 1, 1), (chat.Count("Ready to start!"), chat.Count("created by Jordan Vale"), chat.Count("Solve anagrams by typing answers in chat.")));
+        }
+
+        [Fact]
         public void ChatPlaysAGameAndTheTopThreeShowAtTheEnd()
         {
             TestGame game = Streamed();
