@@ -47,23 +47,17 @@ namespace Host
             {
                 controller.settingsPanels.Add(Panel(name, controller.settingsPanel.transform));
             }
-            controller.debugText = TextChild("DebugText", canvas);
 
             controller.buttonPrefab = ButtonPrefab("Button", false);
             controller.toggleButtonPrefab = ButtonPrefab("ToggleButton", true);
-            controller.questionLabelTextPrefab = TextPrefab("QuestionLabelText");
-            controller.answersRemainingTextPrefab = TextPrefab("AnswersRemainingText");
             controller.infoLabelTextPrefab = TextPrefab("InfoLabelText");
-            controller.borderPrefab = ImagePrefab("Border", false);
             controller.imagePrefab = ImagePrefab("Image", false);
-            controller.textBackgroundPrefab = ImagePrefab("TextBackground", true);
             controller.submittedAnswerPrefab = ImagePrefab("SubmittedAnswer", true);
             controller.genericCellPrefab = ImagePrefab("GenericCell", true);
             controller.togglePrefab = TogglePrefab();
             controller.dropdownPrefab = DropdownPrefab();
             controller.inputFieldPrefab = InputFieldPrefab();
             controller.sliderPrefab = SliderPrefab();
-            controller.questionPanelPrefab = QuestionPanelPrefab("QuestionPanel");
             controller.questionPanelPrefabNew = QuestionPanelPrefab("QuestionPanelNew");
             controller.questionLabelPrefab = controller.questionPanelPrefabNew.GetComponent<QuestionLabel>();
             controller.scrollViewPrefab = ScrollViewPrefab();
@@ -75,7 +69,6 @@ namespace Host
             controller.radioButtonBorderSprite = new Sprite { name = "RadioButtonBorder" };
             controller.logoSprite = new Sprite { name = "Logo", rect = new Rect(0, 0, 512, 128) };
             controller.gameFont = font;
-            controller.interfaceFont = new Font("Placeholder Interface Font");
 
             controller.answersRemainingColors = new[] { new Color(0.85f, 0.65f, 0.1f), new Color(0.1f, 0.1f, 0.12f) };
             controller.submittedAnswerColors = new[] { new Color(0.2f, 0.6f, 0.2f), new Color(0.7f, 0.2f, 0.2f), new Color(0.5f, 0.5f, 0.5f), new Color(0.3f, 0.4f, 0.8f), new Color(0.8f, 0.6f, 0.2f) };
@@ -201,8 +194,6 @@ namespace Host
             ScrollRect scrollRect = image.gameObject.AddComponent<ScrollRect>();
             GameObject viewport = Make("Viewport", image.transform);
             viewport.AddComponent<Image>();
-            viewport.AddComponent<Mask>();
-            scrollRect.viewport = (RectTransform)viewport.transform;
             content = Make("Content", viewport.transform).transform;
             scrollRect.content = (RectTransform)content;
             GameObject scrollbar = Make("Scrollbar Vertical", image.transform);
