@@ -18,18 +18,15 @@ namespace SimpleFileBrowser
 
         public class Filter
         {
-            public readonly string name;
             public readonly HashSet<string> extensions;
 
             public Filter(string name, params string[] extensions)
             {
-                this.name = name;
                 this.extensions = new HashSet<string>(extensions, StringComparer.OrdinalIgnoreCase);
             }
         }
 
         private static readonly List<Filter> filters = new List<Filter>();
-        private static readonly Dictionary<string, string> quickLinks = new Dictionary<string, string>();
         private static string defaultFilter;
 
         public static bool IsOpen { get; private set; }
@@ -51,9 +48,7 @@ namespace SimpleFileBrowser
 
         public static bool AddQuickLink(string name, string path, Sprite icon = null)
         {
-            if (quickLinks.ContainsKey(name) || !Directory.Exists(path)) return false;
-            quickLinks[name] = path;
-            return true;
+            return Directory.Exists(path);
         }
 
         public static bool ShowLoadDialog(OnSuccess onSuccess, OnCancel onCancel, PickMode pickMode, bool allowMultiSelection = false,

@@ -27,8 +27,6 @@ namespace UnityEngine
         private static Action<string> pendingAnswer;
         private static TextWriter output = Console.Out;
 
-        public static TextWriter Output { get => output; set => output = value; }
-
         public static void Print(string line) => output.WriteLine(line);
 
         /// <summary>The next line read is handed to answer instead of being run as a command.</summary>
@@ -144,7 +142,7 @@ namespace UnityEngine
             }
             else if (target.GetComponent<Toggle>() is Toggle toggle)
             {
-                if (!(toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff)) toggle.isOn = !toggle.isOn;
+                toggle.isOn = !toggle.isOn;
                 toggle.Select();
             }
             else if (target.GetComponent<InputField>() is InputField field) field.Select();

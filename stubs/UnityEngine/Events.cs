@@ -18,7 +18,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public override void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public override void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke(T0 arg0)
@@ -46,7 +44,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position;
         public GameObject pointerPress;
     }
 

@@ -30,13 +30,10 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object obj) => PlayerLoop.QueueDestroy(obj);
-        public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
 
         public static T FindObjectOfType<T>() where T : Object => PlayerLoop.FindObjectOfType<T>();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
     }
 
     public sealed class GameObject : Object
@@ -137,44 +134,21 @@ namespace UnityEngine
 
         public GameObject gameObject { get => owner; internal set { owner = value; name = value.name; } }
         public Transform transform => owner.transform;
-        public string tag { get; set; } = "Untagged";
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-
-        public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
-    }
-
-    public sealed class Coroutine
-    {
-        internal IEnumerator routine;
-        internal MonoBehaviour owner;
-    }
-
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     public class Transform : Component, IEnumerable
@@ -192,11 +166,8 @@ namespace UnityEngine
             set => position = parentTransform is null ? value : parentTransform.position + value;
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
-        public Transform root => parentTransform is null ? this : parentTransform.root;
-
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -210,44 +181,12 @@ namespace UnityEngine
             if (gameObject.activeInHierarchy) PlayerLoop.AwakeTree(gameObject);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentTransform is null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (parentTransform is null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(0, this);
-        }
-
-        public int GetSiblingIndex() => parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
-
-        public Transform Find(string childName) => children.Find(c => c.gameObject.name == childName);
-
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
-        }
-
-        public enum Axis { Horizontal, Vertical }
     }
 
     /// <summary>
@@ -256,7 +195,7 @@ namespace UnityEngine
     /// </summary>
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent)
+        public static Object Clone(Object original)
         {
             GameObject source = original is Component c ? c.gameObject : (GameObject)original;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -269,7 +208,6 @@ namespace UnityEngine
             GameObject root = (GameObject)map[source];
             root.name = source.name + "(Clone)";
             root.transform.parentTransform = null;
-            if (!(parent is null)) root.transform.SetParent(parent, false);
             foreach (GameObject copy in copies)
             {
                 PlayerLoop.Track(copy);

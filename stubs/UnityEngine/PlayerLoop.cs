@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine's player loop: Awake when a component is added to an active object,
 // Start once before its first Update, Update then LateUpdate every frame, Destroy at the end of the
-// frame with OnDestroy, coroutines, and a SynchronizationContext that runs posted callbacks on the
+// frame with OnDestroy, and a SynchronizationContext that runs posted callbacks on the
 // loop's thread. An exception thrown from a script is logged and the loop goes on, as in Unity.
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -17,8 +16,6 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<GameObject> gameObjects = new List<GameObject>();
         private static readonly List<Object> destroyQueue = new List<Object>();
-        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly Dictionary<Coroutine, float> waits = new Dictionary<Coroutine, float>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly LoopContext context = new LoopContext();
         private static readonly Stopwatch clock = Stopwatch.StartNew();
@@ -42,8 +39,6 @@ namespace UnityEngine
             behaviours.Clear();
             gameObjects.Clear();
             destroyQueue.Clear();
-            coroutines.Clear();
-            waits.Clear();
             while (context.queue.TryDequeue(out _)) { }
             Input.down.Clear();
             Input.held.Clear();
@@ -89,13 +84,11 @@ namespace UnityEngine
             Call(behaviour, "OnEnable");
         }
 
-        /// <summary>Runs one frame: Start, Update, LateUpdate, coroutines, end-of-frame destroys, posted callbacks.</summary>
+        /// <summary>Runs one frame: Start, Update, LateUpdate, end-of-frame destroys, posted callbacks.</summary>
         public static void Frame()
         {
             double now = clock.Elapsed.TotalSeconds;
             Time.deltaTime = (float)(now - lastFrame);
-            Time.time += Time.deltaTime;
-            Time.frameCount++;
             lastFrame = now;
 
             List<MonoBehaviour> running = behaviours.FindAll(b => !b.destroyed && b.enabled && b.awoken && b.gameObject.activeInHierarchy);
@@ -113,7 +106,6 @@ namespace UnityEngine
             {
                 if (!behaviour.destroyed && behaviour.gameObject.activeInHierarchy) Call(behaviour, "LateUpdate");
             }
-            RunCoroutines();
             Input.down.Clear();
             foreach (Object obj in destroyQueue.ToArray()) DestroyNow(obj);
             destroyQueue.Clear();
@@ -182,7 +174,6 @@ namespace UnityEngine
             {
                 if (behaviour.awoken) Call(behaviour, "OnDestroy");
                 behaviours.Remove(behaviour);
-                coroutines.RemoveAll(c => c.owner == behaviour);
             }
             component.destroyed = true;
         }
@@ -201,56 +192,12 @@ namespace UnityEngine
             if (info == null) return;
             try
             {
-                object result = info.Invoke(behaviour, null);
-                if (result is IEnumerator routine) StartCoroutine(behaviour, routine);
+                info.Invoke(behaviour, null);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
             }
-        }
-
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            Coroutine coroutine = new Coroutine { owner = owner, routine = routine };
-            coroutines.Add(coroutine);
-            Step(coroutine);
-            return coroutine;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == owner);
-
-        private static void RunCoroutines()
-        {
-            foreach (Coroutine coroutine in coroutines.ToArray())
-            {
-                if (waits.TryGetValue(coroutine, out float until))
-                {
-                    if (Time.time < until) continue;
-                    waits.Remove(coroutine);
-                }
-                if (!coroutine.owner.destroyed && coroutine.owner.gameObject.activeInHierarchy) Step(coroutine);
-            }
-        }
-
-        private static void Step(Coroutine coroutine)
-        {
-            bool more;
-            try
-            {
-                more = coroutine.routine.MoveNext();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-                more = false;
-            }
-            if (!more)
-            {
-                coroutines.Remove(coroutine);
-                return;
-            }
-            if (coroutine.routine.Current is WaitForSeconds wait) waits[coroutine] = Time.time + wait.seconds;
         }
 
         private sealed class LoopContext : SynchronizationContext

@@ -10,8 +10,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public enum KeyCode
@@ -31,7 +29,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
-        public static bool anyKeyDown => down.Count > 0;
     }
 
     public struct Resolution
@@ -101,7 +98,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         /// <summary>Forgets what was read, so the next read loads the file again (as a restart does).</summary>
         public static void Reload() => values = null;
@@ -128,8 +124,6 @@ namespace UnityEngine
     {
         public static string streamingAssetsPath => Environment.GetEnvironmentVariable("STREAMING_ASSETS_PATH")
             ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string persistentDataPath => AppContext.BaseDirectory;
-        public static bool isPlaying => true;
 
         public static void Quit() => PlayerLoop.quitRequested = true;
     }
@@ -138,7 +132,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
 
@@ -152,7 +145,6 @@ namespace UnityEngine
     /// <summary>A blank font: every character advances half the font size.</summary>
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
 
         public bool RequestCharactersInTexture(string characters, int size, FontStyle style) => true;
@@ -178,15 +170,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 
     public class Canvas : Behaviour
     {

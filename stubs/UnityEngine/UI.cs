@@ -11,8 +11,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => (RectTransform)transform;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -20,8 +18,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
-        public bool preserveAspect;
     }
 
     public class Text : MaskableGraphic
@@ -29,20 +25,16 @@ namespace UnityEngine.UI
         public string text = "";
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
         public HorizontalWrapMode horizontalOverflow;
         public VerticalWrapMode verticalOverflow;
-        public bool resizeTextForBestFit;
-        public float preferredWidth => (text ?? "").Length * fontSize / 2f;
-        public float preferredHeight => fontSize * 1.2f;
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Image image => targetGraphic as Image;
 
         public virtual void Select() => EventSystems.EventSystem.selected = gameObject;
     }
@@ -54,18 +46,12 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff;
-    }
-
     public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         public Graphic graphic;
-        public ToggleGroup group;
         private bool on;
 
         public bool isOn { get => on; set => Set(value, true); }
@@ -122,7 +108,6 @@ namespace UnityEngine.UI
         }
 
         public void MoveTextEnd(bool shift) => caretPosition = value.Length;
-        public void MoveTextStart(bool shift) => caretPosition = 0;
 
         public void ForceLabelUpdate()
         {
@@ -152,9 +137,7 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
 
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 
@@ -166,8 +149,6 @@ namespace UnityEngine.UI
         private int selected;
 
         public int value { get => selected; set => Set(value, true); }
-
-        public void SetValueWithoutNotify(int input) => Set(input, false);
 
         private void Set(int input, bool notify)
         {
@@ -181,12 +162,6 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> newOptions)
         {
             foreach (string option in newOptions) options.Add(new OptionData(option));
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            options.AddRange(newOptions);
             RefreshShownValue();
         }
 
@@ -210,87 +185,47 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue;
         public float maxValue = 1;
-        public bool wholeNumbers;
         private float current;
 
         public float value { get => current; set => Set(value, true); }
-        public float normalizedValue => maxValue == minValue ? 0 : (current - minValue) / (maxValue - minValue);
 
         public void SetValueWithoutNotify(float input) => Set(input, false);
 
         private void Set(float input, bool notify)
         {
             input = Mathf.Clamp(input, Math.Min(minValue, maxValue), Math.Max(minValue, maxValue));
-            if (wholeNumbers) input = Mathf.Round(input);
             if (current == input) return;
             current = input;
             if (notify) onValueChanged.Invoke(current);
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        public float value;
-        public float size;
-    }
+    public class Scrollbar : Selectable { }
 
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal;
-        public bool vertical = true;
         public float scrollSensitivity = 1;
         public Scrollbar verticalScrollbar;
-        public Scrollbar horizontalScrollbar;
         public Vector2 normalizedPosition;
-        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
-        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
     }
-
-    public class Mask : UIBehaviour { }
-    public class RectMask2D : UIBehaviour { }
 
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
     }
 
     public class GridLayoutGroup : LayoutGroup
     {
         public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
 
         public Vector2 cellSize = new Vector2(100, 100);
         public Vector2 spacing;
         public Constraint constraint;
         public int constraintCount = 2;
-        public Corner startCorner;
-        public Axis startAxis;
     }
 
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing;
-        public bool childControlWidth, childControlHeight, childForceExpandWidth = true, childForceExpandHeight = true;
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-
-        public FitMode horizontalFit, verticalFit;
-    }
-
-    public class LayoutElement : UIBehaviour
-    {
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1;
-    }
+    public class VerticalLayoutGroup : LayoutGroup { }
 }
 
 namespace UnityEngine
@@ -298,12 +233,6 @@ namespace UnityEngine
     public class RectOffset
     {
         public int left, right, top, bottom;
-
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
     }
 }
 
@@ -312,10 +241,5 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UI.UIBehaviour
     {
         internal static GameObject selected;
-
-        public static EventSystem current { get; } = new EventSystem();
-        public GameObject currentSelectedGameObject => selected;
-
-        public void SetSelectedGameObject(GameObject target) => selected = target;
     }
 }
