@@ -7,7 +7,6 @@ using UnityEngine;
 public class GameplayDefs
 {
     public GameController controller;
-    public DisplayController displayController;
 
     public int SideBarRowCount;
 
@@ -55,7 +54,6 @@ public class GameplayDefs
     public GameplayDefs(GameController tempController, DisplayController tempDisplayController)
     {
         controller = tempController;
-        displayController = tempDisplayController;
         // Until UpdateStatsPanel counts the boards, the sidebar holds the submitted answers box and
         // the three leaderboards.
         SideBarRowCount = 4;
