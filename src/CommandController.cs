@@ -608,7 +608,10 @@ public class CommandController : MonoBehaviour
         try
         {
             toReturn = int.Parse(parameter);
-        } catch(Exception e) when (e is FormatException || e is OverflowException)
+        } catch(FormatException)
+        {
+            // do nothing
+        } catch(OverflowException)
         {
             // do nothing
         }

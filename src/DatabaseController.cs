@@ -210,7 +210,9 @@ public class DatabaseController
             }
             else {
                 // The id goes with the failure, so the completion handler deletes the row made for it.
-                return new DictionaryGenerationResult(false) { dictionaryId = dictionaryId };
+                DictionaryGenerationResult generationResult = new DictionaryGenerationResult(false);
+                generationResult.dictionaryId = dictionaryId;
+                return generationResult;
             }
 
             Dictionary<string, Question> alphagamMap = new Dictionary<string, Question>();

@@ -221,7 +221,7 @@ public partial class DisplayController : MonoBehaviour
 
     // -- Settings panel effects/word feedback effects buttons/toggles --
     CreateMinMaxSettingSliderUIElement(tempPosition: new Vector2(0.3f, 0.75f), tempSize: settingsLabelSize, targetTransform: settingsPanelTransform, settingKey: "minSpinSpeed", correspondingSettingKey: "maxSpinSpeed", isMaxSlider: false, tempText: "Min Spin Speed", tempFontSize: 0.022727273f);
-    // The setting names are swapped and revertMinMaxOrder is true, so this slider edits the max
+    // The setting keys are swapped and isMaxSlider is true, so this slider edits the max
     // setting and treats the min setting as the partner it is compared against.
     CreateMinMaxSettingSliderUIElement(tempPosition: new Vector2(0.5f, 0.75f), tempSize: settingsLabelSize, targetTransform: settingsPanelTransform, settingKey: "maxSpinSpeed", correspondingSettingKey: "minSpinSpeed", isMaxSlider: true, tempText: "Max Spin Speed", tempFontSize: 0.022727273f);
 

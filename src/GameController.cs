@@ -998,8 +998,7 @@ public class GameController : MonoBehaviour
                 return entry.Key;
             }
         }
-        // Returns 1 when no active lexicon has that dropdown position; 1 is also the fallback id
-        // used in LoadSettings.
+        // Returns 1 when no active lexicon has that dropdown position.
         return 1;
     }
 

@@ -246,7 +246,7 @@ public class WordController {
 	}
 
     /// <summary>
-    /// Generates questionCount blank questions, then splits them into current and pending as
+    /// Generates up to questionCount blank questions, then splits them into current and pending as
     /// LoadQuestions does. Generation takes 90% of the progress and placement the other 10%.
     /// </summary>
     public LoadQuestionsResult LoadBlankQuestions(BackgroundWorker worker, DoWorkEventArgs e) {
@@ -293,10 +293,9 @@ public class WordController {
 
             int numBlanks = controller.rand.Next(minBlankCount, maxBlankCount + 1);
             newQuestion = blanksGameController.GenerateBlankQuestion(length, numBlanks, minAnswers, maxAnswers);
-            // A null means nothing was generated. The loop retries with fresh random choices and
-            // count does not grow.
-            // A draw that gives no new question counts toward maxLoop; past it in a row, the word
-            // list has no more questions of this kind to give.
+            // A null means nothing was generated: the loop retries with fresh random choices and
+            // count does not grow. A draw that gives no new question counts toward maxLoop; past
+            // it in a row, the word list has no more questions of this kind to give.
             if (newQuestion == null) {
                 loopCount++;
                 if (loopCount > maxLoop) break;
