@@ -86,6 +86,10 @@ namespace Tests
         public void ABlanksGameAcceptsEveryFittingWordAndCountsAFullLengthNonWordAsWrong()
         {
             using TestGame game = Setup("Blanks");
+            // Two blanks, so nearly every drawn tile fits a word of the small list, and loading
+            // does not give up on fifty misses in a row.
+            ConsoleDriver.Set(game.display.maxBlankCountBox.gameObject, "2");
+            ConsoleDriver.Set(game.display.minBlankCountBox.gameObject, "2");
             StartAndPressReady(game);
             Question rack = game.controller.currentQuestions.Values.First();
             Assert.EndsWith("?", rack.alpha);
