@@ -418,9 +418,9 @@ public class GameController : MonoBehaviour
 
     public void DoGameTimer(System.Object sourceTimer, ElapsedEventArgs e)
     {
-        // Written from the timer thread while Update reads it and HandleCorrect subtracts from it
-        // on the main thread; the += is not atomic.
-        timeElapsed += 0.1f;
+        // Written from the timer thread while the main thread resets it and HandleCorrect subtracts
+        // from it, so every write takes the timer's lock.
+        lock (gameTimer) timeElapsed += 0.1f;
     }
 
     public void StopGameTimer()
@@ -627,7 +627,7 @@ public class GameController : MonoBehaviour
     public void ContinueGame()
     {
         // Resets the clock before continuing, so the continued game gets a full time limit again.
-        timeElapsed = 0;
+        lock (gameTimer) timeElapsed = 0;
         StartGame();
     }
 
@@ -653,10 +653,9 @@ public class GameController : MonoBehaviour
 
         if (displayController.lengthToggle.isOn)
         {
-            // Convert.ToInt32 throws FormatException on non-numeric text and returns 0 for null;
-            // nothing here catches either.
-            minWordLength = Convert.ToInt32(displayController.minWordLengthBox.text);
-            maxWordLength = Convert.ToInt32(displayController.maxWordLengthBox.text);
+            // Empty or non-numeric text reads as 0, which the checks below refuse.
+            int.TryParse(displayController.minWordLengthBox.text, out minWordLength);
+            int.TryParse(displayController.maxWordLengthBox.text, out maxWordLength);
 
             // Every failed check overwrites message, so only the last failure found is shown, even
             // though all checks run.
@@ -681,8 +680,8 @@ public class GameController : MonoBehaviour
 
         if (gameStateController.currentGameType == GameType.Blanks)
         {
-            minBlankCount = Convert.ToInt32(displayController.minBlankCountBox.text);
-            maxBlankCount = Convert.ToInt32(displayController.maxBlankCountBox.text);
+            int.TryParse(displayController.minBlankCountBox.text, out minBlankCount);
+            int.TryParse(displayController.maxBlankCountBox.text, out maxBlankCount);
 
             if(minBlankCount > maxBlankCount)
             {
@@ -703,8 +702,8 @@ public class GameController : MonoBehaviour
                 result = false;
             }
 
-            minAnswers = Convert.ToInt32(displayController.minAnswersBox.text);
-            maxAnswers = Convert.ToInt32(displayController.maxAnswersBox.text);
+            int.TryParse(displayController.minAnswersBox.text, out minAnswers);
+            int.TryParse(displayController.maxAnswersBox.text, out maxAnswers);
 
             if(minAnswers > maxAnswers)
             {
@@ -881,7 +880,7 @@ public class GameController : MonoBehaviour
     {
         ClearQuestions();
 
-        timeElapsed = 0;
+        lock (gameTimer) timeElapsed = 0;
 
         gameActive = false;
         postgameActive = false;
@@ -1353,9 +1352,7 @@ public class GameController : MonoBehaviour
                 {
                     int pointValue = 0;
                     HandleIncorrect(answer, alpha, name, tempTeam);
-                    // The incorrect answer is reported to stats with true, unlike the Anagram
-                    // path, which passes false.
-                    statsController.ProcessAnswer(answer, name, true, pointValue);
+                    statsController.ProcessAnswer(answer, name, false, pointValue);
                 }
             }
         }
@@ -1473,7 +1470,7 @@ public class GameController : MonoBehaviour
             // Subtracting from elapsed time adds time to a countdown and can make elapsed
             // negative; for example, with a 10 s increment at 3 s elapsed, elapsed becomes -7 and
             // the countdown shows 7 s more than the limit.
-            timeElapsed -= timeIncrement;
+            lock (gameTimer) timeElapsed -= timeIncrement;
         }
     }
 

@@ -13,7 +13,7 @@ public class GuessSet {
     }
 
     public void AddGuess(string tempName) {
-        Guess tempGuess = new Guess(answer, tempName);
+        Guess tempGuess = new Guess(tempName, answer);
         guesses.Add(tempGuess);
     }
 

@@ -51,31 +51,35 @@ public class StatsController : MonoBehaviour {
         // Counts are keyed by answer length, e.g. "BANANAS" adds to key 7.
         int wordLength = answer.Length;
 
-        // Both the solved and wrong counts are incremented for every answer, whatever the value of
-        // correct.
-        if (!solvedLengthCounts.ContainsKey(wordLength))
+        // A correct answer adds to the solved counts, a wrong one to the wrong counts.
+        if (correct)
         {
-            solvedLengthCounts.Add(wordLength, 0);
-        }
-        solvedLengthCounts[wordLength]++;
+            if (!solvedLengthCounts.ContainsKey(wordLength))
+            {
+                solvedLengthCounts.Add(wordLength, 0);
+            }
+            solvedLengthCounts[wordLength]++;
 
-        if (!sessionSolvedLengthCounts.ContainsKey(wordLength))
-        {
-            sessionSolvedLengthCounts.Add(wordLength, 0);
+            if (!sessionSolvedLengthCounts.ContainsKey(wordLength))
+            {
+                sessionSolvedLengthCounts.Add(wordLength, 0);
+            }
+            sessionSolvedLengthCounts[wordLength]++;
         }
-        sessionSolvedLengthCounts[wordLength]++;
+        else
+        {
+            if (!wrongLengthCounts.ContainsKey(wordLength))
+            {
+                wrongLengthCounts.Add(wordLength, 0);
+            }
+            wrongLengthCounts[wordLength]++;
 
-        if (!wrongLengthCounts.ContainsKey(wordLength))
-        {
-            wrongLengthCounts.Add(wordLength, 0);
+            if (!sessionWrongLengthCounts.ContainsKey(wordLength))
+            {
+                sessionWrongLengthCounts.Add(wordLength, 0);
+            }
+            sessionWrongLengthCounts[wordLength]++;
         }
-        wrongLengthCounts[wordLength]++;
-
-        if (!sessionWrongLengthCounts.ContainsKey(wordLength))
-        {
-            sessionWrongLengthCounts.Add(wordLength, 0);
-        }
-        sessionWrongLengthCounts[wordLength]++;
 
         // In solo play without test names only the length counts are kept; no per-player entry is
         // created.

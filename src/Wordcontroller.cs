@@ -64,10 +64,12 @@ public class WordController {
     /// </summary>
     public void QuestionLoaderWorkerDoWork(object sender, DoWorkEventArgs e) {
         e.Result = LoadQuestions(questionLoaderWorker, e);
+        e.Cancel = questionLoaderWorker.CancellationPending;
     }
 
     public void BlanksQuestionLoaderWorkerDoWork(object sender, DoWorkEventArgs e) {
         e.Result = LoadBlankQuestions(blanksQuestionLoaderWorker, e);
+        e.Cancel = blanksQuestionLoaderWorker.CancellationPending;
     }
 
     /// <summary>

@@ -98,6 +98,8 @@ namespace Tests
             Answer(game, rack.words.Last().word);
             Answer(game, "QQ");
             Assert.Equal((1, 1), (game.controller.correctCount, game.controller.incorrectCount));
+            StatsController stats = game.controller.statsController;
+            Assert.Equal((1, 1), (stats.solvedLengthCounts.Values.Sum(), stats.wrongLengthCounts.Values.Sum()));
             game.Run("click Stop", "click Yes");
             Assert.Equal(GameState.Postgame, game.controller.gameStateController.currentGameState);
             Assert.Contains("(Continue)", game.Screen());
@@ -111,6 +113,24 @@ namespace Tests
             game.Run("click Start");
             Assert.Equal("Maximum word length cannot be less than minimum word length", game.display.dialogText.text);
             Assert.Equal(GameState.Setup, game.controller.gameStateController.currentGameState);
+            // Text that is not a number is refused with a dialog too.
+            game.Run("click OK");
+            ConsoleDriver.Click(game.display.minWordLengthBox.gameObject);
+            game.Run("type x", "click Start");
+            Assert.Equal("Due to the selected dictionary, minimum word length cannot be less than 3", game.display.dialogText.text);
+            Assert.True(game.controller.dialogBoxPanel.activeSelf);
+        }
+
+        [Fact]
+        public void GoingBackWhileQuestionsLoadCancelsTheLoad()
+        {
+            using TestGame game = Setup("Anagrams");
+            ConsoleDriver.Click(game.display.startButton.gameObject);
+            ConsoleDriver.Click(game.display.pregameBackButton.gameObject);
+            game.WaitUntil(() => !game.controller.wordController.questionLoaderWorker.IsBusy);
+            game.Frames(3);
+            Assert.NotNull(game.controller.currentQuestions);
+            Assert.Equal(0, game.display.readyButton.transform.localScale.x);
         }
 
         [Fact]
