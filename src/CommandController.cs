@@ -619,11 +619,11 @@ public class CommandController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only an exact, case-sensitive match with the channel name counts as the streamer.
+    /// Chat user names come lowercased, so the channel name is lowercased to match the streamer.
     /// </summary>
     public bool IsStreamer(string name)
     {
-        if(name == twitchController.twitchChannelName)
+        if(name == twitchController.twitchChannelName.ToLower())
         {
             return true;
         }

@@ -122,8 +122,7 @@ public class TwitchController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs on the reader thread as well as from Update, so it queues PRIVMSG lines instead of
-    /// handling them directly.
+    /// Runs from Update on the main thread; PRIVMSG lines are queued for the command handler.
     /// </summary>
     private void AnalyzeLine( string line)
     {
@@ -194,12 +193,16 @@ public class TwitchController : MonoBehaviour {
     private void InputProcedure(StreamReader reader)
     {
         // Blocks in ReadLine on the TLS reader, which also hands over lines it has already
-        // buffered, until the connection closes.
+        // buffered, until the connection closes. Lines are queued for Update, which handles them
+        // on the main thread.
         try
         {
             while (!stopThreads && (receivedData = reader.ReadLine()) != null)
             {
-                AnalyzeLine(receivedData);
+                lock (receivedLines)
+                {
+                    receivedLines.Add(new ReceivedLine(receivedData, true));
+                }
             }
         }
         catch (SocketException e)
@@ -251,6 +254,8 @@ public class TwitchController : MonoBehaviour {
         string[] server = (Environment.GetEnvironmentVariable("TWITCH_CHAT_SERVER") ?? twitchUrl + ":" + twitchPort).Split(':');
         string serverUrl = server[0];
         int serverPort = int.Parse(server[1]);
+        // A client left from an earlier connection is closed before it is replaced.
+        twitch?.Close();
         try
         {
             // The constructor connects synchronously, so the main thread blocks until the socket
@@ -284,6 +289,7 @@ public class TwitchController : MonoBehaviour {
                 displayController.UpdateTwitchConnectionLabel("Error securing connection!");
                 displayController.UpdateTwitchStatusLabel("Error securing connection");
                 twitch.Close();
+                twitch = null;
                 return;
             }
             catch (IOException e)
@@ -292,6 +298,7 @@ public class TwitchController : MonoBehaviour {
                 displayController.UpdateTwitchConnectionLabel("Error securing connection!");
                 displayController.UpdateTwitchStatusLabel("Error securing connection");
                 twitch.Close();
+                twitch = null;
                 return;
             }
             StreamReader reader = new StreamReader(sslStream);
@@ -411,8 +418,8 @@ public class TwitchController : MonoBehaviour {
         {
             return;
         }
-        // Unlike JOIN and PART, the channel name is not lowercased here.
-        var formattedMessage = "PRIVMSG #" + twitchChannelName + " :" + message;
+        // The channel name is lowercased, as in JOIN and PART.
+        var formattedMessage = "PRIVMSG #" + twitchChannelName.ToLower() + " :" + message;
         writer.WriteLine(formattedMessage);
         writer.Flush();
     }

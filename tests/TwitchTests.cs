@@ -118,10 +118,10 @@ namespace Tests
         /// <summary>Runs the game until the stand-in has printed text count times.</summary>
         private void Said(TestGame game, string text, int count = 1) => game.WaitUntil(() => chat.Count(text) >= count, 5);
 
-        private void Connect(TestGame game)
+        private void Connect(TestGame game, string channel = "streamer")
         {
             int ready = chat.Count("Ready to start!");
-            Configure(game, "botuser", "streamer", "oauth:secret");
+            Configure(game, "botuser", channel, "oauth:secret");
             Said(game, "Ready to start!", ready + 1);
         }
 
@@ -157,7 +157,11 @@ namespace Tests
             Configure(game, "botuser", "", "oauth:secret");
             Assert.Equal("Twitch status: Missing channel name!", connection.text);
 
-            Connect(game);
+            // The server's replies wait for the player loop.
+            Configure(game, "botuser", "streamer", "oauth:secret");
+            System.Threading.Thread.Sleep(300);
+            Assert.Equal("Waiting to join channel", status.text);
+            Said(game, "Ready to start!");
             Assert.Equal("Twitch status: Connected to Twitch...joined streamer!", connection.text);
             Assert.Equal("Connected to Twitch", status.text);
 
@@ -186,6 +190,29 @@ namespace Tests
             Assert.Contains("<botuser>", game.Screen());
             Assert.Contains("<streamer>", game.Screen());
             Assert.Contains("<************>", game.Screen());
+
+            // A failed TLS handshake at start is not taken for a dropped connection and retried.
+            game.controller.twitchController.DisconnectFromTwitch();
+            game.Dispose();
+            games.Remove(game);
+            TcpListener plain = new TcpListener(IPAddress.Loopback, 0);
+            plain.Start();
+            int attempts = 0;
+            System.Threading.Tasks.Task.Run(() => { while (true) using (plain.AcceptTcpClient()) attempts++; });
+            string server = Environment.GetEnvironmentVariable("TWITCH_CHAT_SERVER");
+            Environment.SetEnvironmentVariable("TWITCH_CHAT_SERVER", "localhost:" + ((IPEndPoint)plain.LocalEndpoint).Port);
+            try
+            {
+                game = Streamed(game.folder);
+                game.Frames(10);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TWITCH_CHAT_SERVER", server);
+                plain.Stop();
+            }
+            Assert.Equal(1, attempts);
+            Assert.Equal("Error securing connection", game.display.twitchStatusLabel.text);
         }
 
         [Fact]
@@ -238,7 +265,10 @@ namespace Tests
         {
             string definition = string.Join(" ", Enumerable.Repeat("word", 120));
             TestGame game = Streamed(null, "OCEAN " + definition);
-            Connect(game);
+            // With capitals in the channel name, chat goes to the joined channel and the streamer
+            // is still known.
+            Connect(game, "Streamer");
+            Assert.Contains("-> #streamer: Ready to start!", chat.Said("Ready to start!"));
             chat.Type("x: !infiniwords_about", "x: !infiniwords_help", "x: !infiniwords_command nice", "x: !infiniwords_commands", "x: !Skip",
                 "x: !unknown", "x: !leaderboard", "x: !infiniwords_discord", "x: !infiniwords_website");
             Said(game, "https://infiniwords.example");
