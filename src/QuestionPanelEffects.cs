@@ -339,9 +339,11 @@ public class QuestionPanelEffects : MonoBehaviour
 
     public void StopFading()
     {
-        // The flag is cleared even for an empty label so Update stops fading it.
+        // The flag is cleared even for an empty label so Update stops fading it. A label that was
+        // not fading keeps its colours.
+        bool wasFading = isFading;
         isFading = false;
-        if (questionLabel.isEmpty)
+        if (questionLabel.isEmpty || !wasFading)
         {
             return;
         }
@@ -366,11 +368,18 @@ public class QuestionPanelEffects : MonoBehaviour
 
     public void StartMissingLetter()
     {
+        // A letter is not taken out of an empty label.
+        if (questionLabel.isEmpty)
+        {
+            return;
+        }
         isMissingLetter = true;
-        originalAlphagram = questionLabel.alphagramLabel.text;
+        // A scrambled label keeps the unscrambled text, as ScrambleLetters does.
+        if (!isScrambled)
+            originalAlphagram = questionLabel.alphagramLabel.text;
         var sb = new System.Text.StringBuilder(questionLabel.alphagramLabel.text);
         // Range with int arguments excludes the upper bound, so the last character is never
-        // replaced; an empty label leaves the range as (0, -1).
+        // replaced.
         int position = UnityEngine.Random.Range(0, sb.Length - 1);
         sb[position] = '-';
         questionLabel.alphagramLabel.text = sb.ToString();
@@ -379,8 +388,10 @@ public class QuestionPanelEffects : MonoBehaviour
 
     public void StopMissingLetter()
     {
+        // The text is put back only if a letter was taken out.
+        if (isMissingLetter)
+            questionLabel.alphagramLabel.text = originalAlphagram;
         isMissingLetter = false;
-        questionLabel.alphagramLabel.text = originalAlphagram;
         UpdateBorder();
     }
 
@@ -420,9 +431,13 @@ public class QuestionPanelEffects : MonoBehaviour
 
     public void StopColorChanging()
     {
+        // The colours are put back only if StartColorChanging captured them.
+        if (isColorChanging)
+        {
+            questionLabel.alphagramBackgroundImage.color = originalBackgroundColor;
+            questionLabel.alphagramLabel.color = originalTextColor;
+        }
         isColorChanging = false;
-        questionLabel.alphagramBackgroundImage.color = originalBackgroundColor;
-        questionLabel.alphagramLabel.color = originalTextColor;
         UpdateBorder();
     }
 
@@ -430,14 +445,17 @@ public class QuestionPanelEffects : MonoBehaviour
     {
         isAlerting = true;
         // Captures the current background so StopAlerting can restore it; it shares this field
-        // with colour changing.
-        originalBackgroundColor = questionLabel.alphagramBackgroundImage.color;
+        // with colour changing, so while colours change the one captured before them is kept.
+        if (!isColorChanging)
+            originalBackgroundColor = questionLabel.alphagramBackgroundImage.color;
     }
 
     public void StopAlerting()
     {
         alertTimer = 0.0f;
-        questionLabel.alphagramBackgroundImage.color = originalBackgroundColor;
+        // Each new question stops the alert, so the background is put back only if one ran.
+        if (isAlerting)
+            questionLabel.alphagramBackgroundImage.color = originalBackgroundColor;
         isAlerting = false;
     }
 

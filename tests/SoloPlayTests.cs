@@ -114,6 +114,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ATileKeepsItsColoursWhenTheNextQuestionOrNoneTakesItsPlace()
+        {
+            using TestGame game = Setup("Anagrams");
+            game.Run("click Settings");
+            ConsoleDriver.Set(game.display.columnCountBox.gameObject, "2");
+            ConsoleDriver.Set(game.display.rowCountBox.gameObject, "1");
+            ConsoleDriver.Click(game.display.closeSettingsPanelButton.gameObject);
+            StartAndPressReady(game);
+            QuestionLabel first = game.display.questionLabels[0], second = game.display.questionLabels[1];
+            (Color, Color) colours = (second.alphagramBackgroundImage.color, second.alphagramLabel.color);
+            // Three questions wait for a tile; the fourth solve leaves its tile empty.
+            for (int solved = 0; solved < 4; solved++)
+            {
+                foreach (Word word in first.currentQuestion.words) Answer(game, word.word);
+                Assert.Equal(colours, (first.alphagramBackgroundImage.color, first.alphagramLabel.color));
+            }
+            Assert.True(first.isEmpty);
+        }
+
+        [Fact]
         public void AQuestionLeftForTheSkipTimeIsSolvedAndTheGameEnds()
         {
             using TestGame game = Setup("Anagrams");
