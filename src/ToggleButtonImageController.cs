@@ -98,18 +98,18 @@ public class ToggleButtonImageController : MonoBehaviour, IResizable
         Vector2 buttonSize = buttonUIElement.Size;
 
 
-        // The x is the button's fraction position shifted by a third of its width: left when on,
-        // right when off, mirroring ToggleButtonController. E.g. at 0.5 and 0.2 wide, on gives
-        // 0.434.
+        // The x is the button's fraction position shifted by a third of its width: right when on,
+        // left when off, as ToggleButtonController does. E.g. at 0.5 and 0.2 wide, on gives
+        // 0.566.
         if (isOn)
         {
-            float newSliderPositionXFar = buttonPosition.x - (buttonSize.x * 0.33f);
+            float newSliderPositionXFar = buttonPosition.x + (buttonSize.x * 0.33f);
 
             sliderImagePosition = new Vector2(newSliderPositionXFar, sliderImagePosition.y);
         }
         else
         {
-            float newSliderPositionXClose = buttonPosition.x + (buttonSize.x * 0.33f);
+            float newSliderPositionXClose = buttonPosition.x - (buttonSize.x * 0.33f);
 
             sliderImagePosition = new Vector2(newSliderPositionXClose, sliderImagePosition.y);
         }

@@ -29,7 +29,13 @@ namespace Tests
                     d.toggleEnableStartsWithCommandButton, d.toggleDarkModeButton, d.toggleBordersButton, d.toggleQuestionAlertsButton,
                     d.toggleShowOnlyRemainingAnswerCountButton, d.toggleTwitchStatusLabelButton, d.toggleSidebarButton, d.toggleSubmittedAnswersBoxButton,
                     d.toggleLeaderboardButton, d.toggleNopeboardButton, d.toggleNiceboardButton, d.toggleFullScreenButton };
-                foreach (Button toggle in toggles) ConsoleDriver.Click(toggle.gameObject);
+                foreach (Button toggle in toggles)
+                {
+                    ConsoleDriver.Click(toggle.gameObject);
+                    // The square sits at the right end of a switch that is on, at the left end of one that is off.
+                    ToggleButtonImageController switched = toggle.GetComponent<ToggleButtonImageController>();
+                    Assert.Equal(switched.isOn, switched.sliderImage.transform.position.x > toggle.transform.position.x);
+                }
                 ConsoleDriver.Set(d.GetMinMaxSettingsSlider("maxHopDuration").slider.gameObject, "0.7");
                 ConsoleDriver.Click(d.squareWordLengthScoreToggle.gameObject);
                 ConsoleDriver.Set(d.screenWidthBox.gameObject, "1024");
