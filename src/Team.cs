@@ -62,7 +62,7 @@ public class Team {
     /// </summary>
     public void RemoveMember(string memberName) {
         // Normalize
-        string tempMemberName = memberName.ToLower();
+        string tempMemberName = memberName.Trim().ToLower();
 
         members.Remove(tempMemberName);
         if (members.Count == 0) {

@@ -281,11 +281,14 @@ namespace Tests
             game.Run("click Team Setup");
             TeamSetupBoxController[] boxes = game.display.teamSetupBoxes.Select(box => box.GetComponent<TeamSetupBoxController>()).ToArray();
             ConsoleDriver.Set(boxes[0].teamNameBox.gameObject, "Red");
-            foreach (string member in new[] { "alice", "dan" })
+            foreach (string member in new[] { "alice", "dan", "zed " })
             {
                 ConsoleDriver.Set(boxes[0].newMemberBox.gameObject, member);
                 ConsoleDriver.Click(boxes[0].addButton.gameObject);
             }
+            // A name typed with a trailing space leaves the team with its cell's X.
+            ConsoleDriver.Click(boxes[0].setupBoxCells.Last().GetComponentInChildren<Button>().gameObject);
+            Assert.Equal(new[] { "alice", "dan" }, boxes[0].team.members);
             ConsoleDriver.Click(boxes[0].clearButton.gameObject);
             game.Run("click Yes");
             ConsoleDriver.Set(boxes[0].newMemberBox.gameObject, "alice");
