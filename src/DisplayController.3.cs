@@ -29,7 +29,6 @@ public partial class DisplayController : MonoBehaviour
   public Toggle CreateSetupToggle(Vector2 tempPosition, Vector2 tempSize, Transform targetTransform, string tempText, int tempFontSize, bool isCheckbox)
   {
     Toggle newToggle = Instantiate(controller.togglePrefab);
-    newToggle = Instantiate(controller.togglePrefab);
     newToggle.transform.position = tempPosition;
     newToggle.transform.GetComponent<RectTransform>().sizeDelta = tempSize;
     newToggle.transform.SetParent(targetTransform);
@@ -154,11 +153,11 @@ public partial class DisplayController : MonoBehaviour
     // onValueChanged fires on every keystroke, so typing "12" calls the update with 1 and then
     // with 12.
     columnCountBox.onValueChanged.AddListener(delegate { 
-      // A cleared field gives "", which Convert.ToInt32 would reject with a FormatException, so
-      // empty text is skipped and the last value stays in effect.
-      if (columnCountBox.text != "")
+      // Text that is not a whole number, such as a cleared field or a lone "-", is skipped and the
+      // last value stays in effect.
+      if (int.TryParse(columnCountBox.text, out int columnCount))
       {
-        controller.UpdateColumnCount(Convert.ToInt32(columnCountBox.text));
+        controller.UpdateColumnCount(columnCount);
       }
       return;
     });
@@ -171,10 +170,10 @@ public partial class DisplayController : MonoBehaviour
     rowCountBox.text = controller.questionRowCount.ToString();
     rowCountBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement<Text>(controller.infoLabelTextPrefab, position: new Vector2(0.4f, 0.6875f), size: new Vector2(0.2f, 0.125f), parentTransform: settingsPanelTransform, displayText: "# Onscreen rows (default 10):", fontSize: 0.02f);
     rowCountBox.onValueChanged.AddListener(delegate {
-    // An empty field is skipped so that clearing it mid-edit does not reach Convert.ToInt32.
-    if (rowCountBox.text != "")
+    // Text that is not a whole number is skipped, as for the column box.
+    if (int.TryParse(rowCountBox.text, out int rowCount))
       {
-        controller.UpdateRowCount(Convert.ToInt32(rowCountBox.text));
+        controller.UpdateRowCount(rowCount);
       }
       return;
     });
@@ -185,10 +184,10 @@ public partial class DisplayController : MonoBehaviour
     leaderboardLimitBox.text = controller.leaderboardEntryCount.ToString();
     leaderboardLimitBox.GetComponent<SetupFieldController>().associatedText = CreateUIElement<Text>(controller.infoLabelTextPrefab, position: new Vector2(0.4f, 0.625f), size: new Vector2(0.2f, 0.125f), parentTransform: settingsPanelTransform, displayText: "# Places to show in leaderboards (default 5):", fontSize: 0.02f);
     leaderboardLimitBox.onValueChanged.AddListener(delegate {
-    // An empty field is skipped; any other text is converted on each keystroke.
-    if (leaderboardLimitBox.text != "")
+    // Text that is not a whole number is skipped; any other text is converted on each keystroke.
+    if (int.TryParse(leaderboardLimitBox.text, out int entryCount))
     {
-      controller.UpdateLeaderboardEntryCounts(Convert.ToInt32(leaderboardLimitBox.text));
+      controller.UpdateLeaderboardEntryCounts(entryCount);
     }
     return;
   });
