@@ -401,7 +401,11 @@ public partial class DisplayController : MonoBehaviour
 
         this.CreateLeaderboardBox(this.controller.incorrectLeaderboard, iLeaderboardBoxUIPosition, cLeaderboardBoxUISize, iLeaderLabel1UIPosition, cLeaderboardLabelUISize, gameplayDefs.leaderboardCellSize, gameplayDefs.leaderboardCellSpacing, panelTransform, "Nopeboard");
 
-        this.CreateLeaderboardBox(this.controller.niceLeaderboard, iLeaderboardBoxUIPosition, cLeaderboardBoxUISize, iLeaderLabel1UIPosition, cLeaderboardLabelUISize, gameplayDefs.leaderboardCellSize, gameplayDefs.leaderboardCellSpacing, panelTransform, "Niceboard");
+        // the nice leaderboard, one row further down
+        Vector2 nLeaderboardBoxUIPosition = new Vector2(0, (1f-gameplayDefs.sideBarRow*3));
+        Vector2 nLeaderLabel1UIPosition = new Vector2(gameplayDefs.leaderboardLabelWidth/2, (1f-gameplayDefs.sideBarRow*3));
+
+        this.CreateLeaderboardBox(this.controller.niceLeaderboard, nLeaderboardBoxUIPosition, cLeaderboardBoxUISize, nLeaderLabel1UIPosition, cLeaderboardLabelUISize, gameplayDefs.leaderboardCellSize, gameplayDefs.leaderboardCellSpacing, panelTransform, "Niceboard");
 
     }
 }

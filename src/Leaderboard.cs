@@ -12,7 +12,7 @@ public class Leaderboard {
     private Dictionary<string, LeaderboardEntry> leaderboard;
     public ScrollRect leaderboardBox;
     public Text titleLabel;
-    public int titleLabelHeight;
+    public float titleLabelHeight;
     public int defaultFontSize;
     public string title;
     public int entryCount;
@@ -38,7 +38,7 @@ public class Leaderboard {
         titleLabel = tempLabel;
     }
 
-    public void SetTitleLabelHeight(int tempTitleLabelHeight) {
+    public void SetTitleLabelHeight(float tempTitleLabelHeight) {
         titleLabelHeight = tempTitleLabelHeight;
     }
 
@@ -78,6 +78,7 @@ public class Leaderboard {
             leaderboard.Add(name, new LeaderboardEntry(1, 0));
         }
         combinedCount++;
+        if (isTeamLeaderboard) SetTitle(GetTeamTitle());
         UpdateLeaderboard();
     }
 

@@ -17,9 +17,7 @@ public partial class DisplayController : MonoBehaviour
         Text leaderboardLabel = CreateUIElement<Text>(prefab: controller.infoLabelTextPrefab, position: tempLabelPosition, size: tempLabelSize, parentTransform: targetTransform, fontSize: gameplayDefs.leaderboardLabelFontSize, textAnchor: TextAnchor.MiddleCenter);
         targetLeaderboard.SetLeaderboardBox(tempBox: leaderboardScrollRect);
         targetLeaderboard.SetTitleLabel(tempLabel: leaderboardLabel);
-        // The label height is passed as a whole number, so any fractional part of tempLabelSize.y
-        // is dropped.
-        targetLeaderboard.SetTitleLabelHeight(tempTitleLabelHeight: (int)(tempLabelSize.y));
+        targetLeaderboard.SetTitleLabelHeight(tempTitleLabelHeight: tempLabelSize.y);
         targetLeaderboard.SetTitle(tempTitle: tempTitle);
         return leaderboardScrollRect;
     }
