@@ -800,8 +800,7 @@ public partial class DisplayController : MonoBehaviour
         wordsSummaryBox.GetComponent<ScrollViewController>().CellSize = new Vector2(cellWidth, 0.05f);
         wordsSummaryLayout.constraintCount = constraintCount;
         AddListToWordsSummaryBox(controller.solvedQuestions, "solved");
-        // Unsolved current questions use the same "solved" label as the solved ones.
-        AddListToWordsSummaryBox(controller.currentQuestions, "solved");
+        AddListToWordsSummaryBox(controller.currentQuestions, "current");
         // The button only shows when pendingQuestions has entries.
         if (controller.pendingQuestions.Count == 0) //only show the button if we have more words to look at
         {
