@@ -135,12 +135,23 @@ public class DatabaseController
     }
 
     /// <summary>
-    /// Sets the flag on the worker thread. It stays true until the completion handler runs.
+    /// Sets the flag on the worker thread. It stays true until the completion handler runs. A file
+    /// that generation throws on, such as one with a malformed line, gives a failure result with
+    /// the id, as a missing file does.
     /// </summary>
     public void DictionaryGeneratorWorkerDoWork(object sender, DoWorkEventArgs e)
     {
         dictionaryGeneratorIsWorking = true;
-        e.Result = GenerateWords(dictionaryGeneratorWorker, e);
+        try
+        {
+            e.Result = GenerateWords(dictionaryGeneratorWorker, e);
+        }
+        catch (Exception)
+        {
+            DictionaryGenerationResult generationResult = new DictionaryGenerationResult(false);
+            generationResult.dictionaryId = ((DictionaryGeneratorParams)e.Argument).dictionaryId;
+            e.Result = generationResult;
+        }
     }
 
     public void DictionaryGeneratorWorkerProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -150,8 +161,8 @@ public class DatabaseController
 
     /// <summary>
     /// Runs after the worker finishes. On success it writes the counts and lengths into the
-    /// dictionary row. Otherwise it deletes the row created in GenerateDictionary. On an error or
-    /// cancel, only the working flag is cleared.
+    /// dictionary row. Otherwise, as when generation threw, it deletes the row created in
+    /// GenerateDictionary. On a cancel, only the working flag is cleared.
     /// </summary>
     public void DictionaryGeneratorWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
@@ -237,7 +248,8 @@ public class DatabaseController
                 string lastChar;
                 int probability;
                 string definition;
-                // Format with probabilities: "<word> <probability> <definition>". Only one
+                // Format with probabilities: "<word> <probability> <definition>", where the
+                // definition, or the probability and definition, may be left off. Only one
                 // trailing lexicon symbol is stripped, and the word keeps its case from the file.
                 if (fileHasProbabilities)
                 {
@@ -257,8 +269,18 @@ public class DatabaseController
                     }
                     
                     probability = 0;
-                    probability = int.Parse(subs[1]);
-                    definition = subs[2];
+                    if (subs.Length > 1)
+                    {
+                        probability = int.Parse(subs[1]);
+                    }
+                    if (subs.Length > 2)
+                    {
+                        definition = subs[2];
+                    }
+                    else
+                    {
+                        definition = "";
+                    }
                 }
                 else
                 {
@@ -457,6 +479,7 @@ public class DatabaseController
             Lexicon dictionary = new Lexicon(dictionaryId, dictionaryName, dictionaryLongName, alphagramCount, wordCount, minLength, maxLength, isActive, isCustom, dateAdded);
             temp_result.Add(dictionaryId, dictionary);
         }
+        reader.Close();
         return temp_result;
     }
 
@@ -484,6 +507,7 @@ public class DatabaseController
             Lexicon dictionary = new Lexicon(dictionaryId, dictionaryName, dictionaryLongName, alphagramCount, wordCount, minLength, maxLength, isActive, isCustom, dateAdded);
             temp_result.Add(dictionaryId, dictionary);
         }
+        reader.Close();
         return temp_result;
     }
 
@@ -536,7 +560,7 @@ public class DatabaseController
         int minWordLength = generationResult.minWordLength;
         int maxWordLength = generationResult.maxWordLength;
         SQLiteCommand dbcmd = con.CreateCommand();
-        string cmdUpdateDictionary = "UPDATE dictionary SET wordCount = " + wordCount + ", minLength = " + minWordLength + ", maxLength = " + maxWordLength + " WHERE dictionaryId = " + dictionaryId;
+        string cmdUpdateDictionary = "UPDATE dictionary SET alphagramCount = (SELECT COUNT(*) FROM alphagram WHERE alphagram.dictionaryId = dictionary.dictionaryId), wordCount = " + wordCount + ", minLength = " + minWordLength + ", maxLength = " + maxWordLength + " WHERE dictionaryId = " + dictionaryId;
         dbcmd.CommandText = cmdUpdateDictionary;
         dbcmd.ExecuteNonQuery();
     }
@@ -681,6 +705,7 @@ public class DatabaseController
             Word tempWord = new Word(word, probability, definition, lexiconSymbol);
             alphagram.AddWord(tempWord);
         }
+        tempReader.Close();
         
         // With a probability limit, a group can come back with fewer words than it really has.
         // Such groups are reloaded whole, so every valid answer is accepted.
@@ -737,6 +762,7 @@ public class DatabaseController
             }
 
         }
+        reader.Close();
 
         return response;
     }
@@ -774,6 +800,7 @@ public class DatabaseController
             // total.
             alphagram.wordCountFromDB = solutionCount;
         }
+        reader.Close();
         return alphagram;
     }
 }

@@ -26,7 +26,8 @@ public class TrieController
     public Bag bag;
 
     /// <summary>
-    /// Only true after the worker's completed handler runs; searches before that see an empty trie.
+    /// Only true after the latest worker's completed handler runs with no error; searches before
+    /// that see an empty trie.
     /// </summary>
     public bool triesGenerated;
 
@@ -55,7 +56,7 @@ public class TrieController
 
         InitTrieLoaderWorker();
 
-        trieLoaderWorker.RunWorkerAsync();
+        trieLoaderWorker.RunWorkerAsync(roots);
     }
 
     //Initialises start nodes for each dictionary
@@ -68,11 +69,12 @@ public class TrieController
     }
 
     /// <summary>
-    /// Fresh roots are created before the new worker starts so the build never writes into old
-    /// tries.
+    /// A worker still running is cancelled. Each worker builds the roots it was started with, and
+    /// fresh roots are created before the new worker starts, so no two builds share tries.
     /// </summary>
     public void DeleteAndRegenerateTries()
     {
+        trieLoaderWorker.CancelAsync();
         root = new Node();
         currentRoot = new Node();
 
@@ -84,7 +86,7 @@ public class TrieController
         triesGenerated = false;
         trieLoaderWorker.Dispose();
         InitTrieLoaderWorker();
-        trieLoaderWorker.RunWorkerAsync();
+        trieLoaderWorker.RunWorkerAsync(roots);
     }
 
     //Update current trie to new dictionary start node
@@ -98,6 +100,7 @@ public class TrieController
     public void InitTrieLoaderWorker()
     {
         trieLoaderWorker = new BackgroundWorker();
+        trieLoaderWorker.WorkerSupportsCancellation = true;
         trieLoaderWorker.DoWork += new DoWorkEventHandler(GenerateTries);
         trieLoaderWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(GenerateTriesCompleted);
     }
@@ -202,16 +205,24 @@ public class TrieController
     }
 
     /// <summary>
-    /// Runs on the worker thread; currentRoot is switched only after every dictionary is built.
+    /// Runs on the worker thread; currentRoot is switched only after every dictionary is built, and
+    /// not at all by a worker that a rebuild has cancelled.
     /// </summary>
     public void GenerateTries(object sender, DoWorkEventArgs e)
     {
-        foreach (int dictionaryId in roots.Keys)
+        BackgroundWorker worker = (BackgroundWorker)sender;
+        Dictionary<int, Node> workerRoots = (Dictionary<int, Node>)e.Argument;
+        foreach (int dictionaryId in workerRoots.Keys)
         {
-            GenerateTrie(trieLoaderWorker, e, dictionaryId);
+            GenerateTrie(worker, e, dictionaryId);
+            if (worker.CancellationPending)
+            {
+                e.Cancel = true;
+                return;
+            }
         }
 
-        currentRoot = roots[controller.dictionaryId];
+        currentRoot = workerRoots[controller.dictionaryId];
 
         e.Result = true;
     }
@@ -222,7 +233,7 @@ public class TrieController
         bool gameControllerOrDictEditor = !controller.isSolo;
         Dictionary<string, Question> questions = controller.databaseController.GetAllWords(dictionaryId, gameControllerOrDictEditor);
 
-        Node header = roots[dictionaryId];
+        Node header = ((Dictionary<int, Node>)e.Argument)[dictionaryId];
 
         foreach (KeyValuePair<string, Question> pair in questions)
         {
@@ -283,6 +294,10 @@ public class TrieController
 
     public void GenerateTriesCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        triesGenerated = true;
+        // A replaced worker's end, or a failed build, leaves the tries marked not generated.
+        if (sender == trieLoaderWorker && e.Error == null)
+        {
+            triesGenerated = true;
+        }
     }
 }

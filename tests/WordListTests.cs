@@ -37,10 +37,16 @@ namespace Tests
             System.Data.SQLite.SQLiteCommand command = game.controller.databaseController.con.CreateCommand();
             command.CommandText = "SELECT word FROM word WHERE excludeFromTwitch = 1";
             Assert.Equal("FAGS", command.ExecuteScalar());
+
+            // A list with a probability column may leave off the definition, or the probability too.
+            game.Run("click OK");
+            game.controller.databaseController.GenerateDictionary("Probabilities", "", true, game.WordList("probabilities.txt", "TOP", "POT 7", "OPT 3 to choose"), true, new System.Collections.Generic.List<char>());
+            game.WaitUntil(() => !game.controller.databaseController.dictionaryGeneratorIsWorking && game.controller.dialogBoxPanel.activeSelf);
+            Assert.Equal("Dictionary added successfully! 3 words added.", game.display.dialogText.text);
         }
 
         [Fact]
-        public void ImportRefusesMissingNameAndPathAndLeavesNoRowForAMissingFile()
+        public void ImportRefusesMissingNameAndPathAndLeavesNoRowForAMissingOrMalformedFile()
         {
             using TestGame game = new TestGame();
             game.Run("click Manage Word Lists", "click Add Word List");
@@ -54,6 +60,26 @@ namespace Tests
             game.Import("Missing", game.folder + "/missing.txt");
             Assert.Equal("Dictionary not added.", game.display.dialogText.text);
             Assert.Empty(game.controller.databaseController.GetDictionaries());
+
+            // A line that is only a lexicon symbol holds no word.
+            game.Run("click OK");
+            game.Import("Malformed", game.WordList("malformed.txt", "CAT", "#", "DOG"));
+            Assert.Equal("Dictionary not added.", game.display.dialogText.text);
+            Assert.Empty(game.controller.databaseController.GetDictionaries());
+        }
+
+        [Fact]
+        public void SwitchingModeWhileTheTriesAreBuiltAfterAnImportBuildsThemOnce()
+        {
+            // A list this long keeps the build that follows the import running when the mode is switched.
+            string[] words = Enumerable.Range(0, 10000).Select(i => "A" + (char)('A' + i % 26) + (char)('A' + i / 26 % 26) + (char)('A' + i / 676)).ToArray();
+            using TestGame game = new TestGame();
+            game.Import("Long", game.WordList("long.txt", words));
+            game.Run("click OK", "click Close", "click Solo Mode");
+            TrieController tries = game.controller.trieController;
+            game.WaitUntil(() => tries.triesGenerated);
+            Assert.False(tries.trieLoaderWorker.IsBusy);
+            Assert.Equal(new[] { "AAAA" }, tries.Search("AAAA").wordList);
         }
 
         [Fact]
