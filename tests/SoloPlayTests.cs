@@ -124,7 +124,11 @@ namespace Tests
         [Fact]
         public void GoingBackWhileQuestionsLoadCancelsTheLoad()
         {
-            using TestGame game = Setup("Anagrams");
+            using TestGame game = new TestGame();
+            game.Import("Long", game.WordList("long.txt", WordListTests.LongList));
+            game.Run("click OK", "click Close");
+            ConsoleDriver.Set(game.display.minWordLengthBox.gameObject, "4");
+            ConsoleDriver.Set(game.display.maxWordLengthBox.gameObject, "4");
             ConsoleDriver.Click(game.display.startButton.gameObject);
             ConsoleDriver.Click(game.display.pregameBackButton.gameObject);
             game.WaitUntil(() => !game.controller.wordController.questionLoaderWorker.IsBusy);

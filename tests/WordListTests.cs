@@ -13,6 +13,10 @@ namespace Tests
             "STOP", "POTS", "TOPS", "SPOT", "OPTS", "POST", "FAGS",
         };
 
+        /// <summary>Ten thousand four-letter words, enough to keep a build or a load running for a while.</summary>
+        public static readonly string[] LongList =
+            Enumerable.Range(0, 10000).Select(i => "A" + (char)('A' + i % 26) + (char)('A' + i / 26 % 26) + (char)('A' + i / 676)).ToArray();
+
         [Fact]
         public void ImportReadsAllThreeFormatsAndShowsTheList()
         {
@@ -72,9 +76,8 @@ namespace Tests
         public void SwitchingModeWhileTheTriesAreBuiltAfterAnImportBuildsThemOnce()
         {
             // A list this long keeps the build that follows the import running when the mode is switched.
-            string[] words = Enumerable.Range(0, 10000).Select(i => "A" + (char)('A' + i % 26) + (char)('A' + i / 26 % 26) + (char)('A' + i / 676)).ToArray();
             using TestGame game = new TestGame();
-            game.Import("Long", game.WordList("long.txt", words));
+            game.Import("Long", game.WordList("long.txt", LongList));
             game.Run("click OK", "click Close", "click Solo Mode");
             TrieController tries = game.controller.trieController;
             game.WaitUntil(() => tries.triesGenerated);
