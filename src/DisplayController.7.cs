@@ -398,10 +398,12 @@ public partial class DisplayController : MonoBehaviour
     //set various UI setup fields
     public void HandleSetupIntValueChanged(string settingKey, InputField changedInput)
     {
-        // Convert.ToInt32 throws a FormatException on non-numeric text and an OverflowException on
-        // values outside the int range.
-        int intValue = System.Convert.ToInt32(changedInput.text);
-        controller.settingsController.SaveSetting(settingKey, intValue);
+        // Text that is not a whole number, such as a cleared field, is not saved, and the last
+        // value stays.
+        if (int.TryParse(changedInput.text, out int intValue))
+        {
+            controller.settingsController.SaveSetting(settingKey, intValue);
+        }
     }
 
     public void HandleTimeLimitChanged()

@@ -736,9 +736,9 @@ public class GameController : MonoBehaviour
         else
         {
             hasQuestionCount = true;
-            int tempQuestionCount = (int) Convert.ToInt32(displayController.questionCountBox.text);
+            int.TryParse(displayController.questionCountBox.text, out int tempQuestionCount);
 
-            // A question count of 0 means "one screen's worth".
+            // A question count of 0, or text that is not a number, means "one screen's worth".
             if (tempQuestionCount == 0)
             {
                 tempQuestionCount = questionsOnScreen;
