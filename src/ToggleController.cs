@@ -48,7 +48,7 @@ public class ToggleController : UIElement
 
 
         // Both sides scale with screen height so the mark stays square.
-        Vector2 checkmarkSize = new Vector2(0.02232143f, 0.02232143f) * new Vector2(controller.displayController.screenHeight, controller.displayController.screenHeight);
+        Vector2 checkmarkSize = new Vector2(UIDefs.SETUP_TOGGLE_ICON_WIDTH, UIDefs.SETUP_TOGGLE_ICON_HEIGHT) * new Vector2(controller.displayController.screenHeight, controller.displayController.screenHeight);
 
         if (this.toggleType == TOGGLE_TYPE_CHECKBOX)
         {
@@ -87,11 +87,11 @@ public class ToggleController : UIElement
 
             if (toggleSize == TOGGLE_SIZE_FULL)
             {
-                adjustmentAmount = 0.023809524f * controller.displayController.screenHeight;
+                adjustmentAmount = UIDefs.SETUP_TOGGLE_ADJUSTMENT * controller.displayController.screenHeight;
             }
             else if (toggleSize == TOGGLE_SIZE_HALF)
             {
-                adjustmentAmount = 0.011904762f * controller.displayController.screenHeight;
+                adjustmentAmount = UIDefs.SETUP_TOGGLE_HALF_ADJUSTMENT * controller.displayController.screenHeight;
             }
             else
                 return;
@@ -120,10 +120,10 @@ public class ToggleController : UIElement
     {
         if (toggle)
         {
-            Vector2 toggleImageSize = new Vector2(0.032467533f, 0.032467533f) * new Vector2(controller.displayController.screenHeight, controller.displayController.screenHeight);
+            Vector2 toggleImageSize = new Vector2(UIDefs.SETUP_TOGGLE_WIDTH, UIDefs.SETUP_TOGGLE_HEIGHT) * new Vector2(controller.displayController.screenHeight, controller.displayController.screenHeight);
             toggle.image.GetComponent<RectTransform>().sizeDelta = toggleImageSize;
 
-            Vector2 checkmarkSize = new Vector2(0.02232143f, 0.02232143f) * new Vector2(controller.displayController.screenHeight, controller.displayController.screenHeight);
+            Vector2 checkmarkSize = new Vector2(UIDefs.SETUP_TOGGLE_ICON_WIDTH, UIDefs.SETUP_TOGGLE_ICON_HEIGHT) * new Vector2(controller.displayController.screenHeight, controller.displayController.screenHeight);
             iconImage.GetComponent<RectTransform>().sizeDelta = checkmarkSize;
         }
     }
