@@ -36,9 +36,9 @@ public class SettingsPanelDefs
     public void Init(int screenWidth, int screenHeight)
     {
         // Settings size calculations
-        settingsRowCount = 8;
-        settingsSmallRowCount = 16;
-        settingsColumnCount = 5;
+        settingsRowCount = UIDefs.SETTINGS_ROW_COUNT;
+        settingsSmallRowCount = UIDefs.SETTINGS_SMALL_ROW_COUNT;
+        settingsColumnCount = UIDefs.SETTINGS_COLUMN_COUNT;
         // Integer division; on 1080 pixels a row is 135 and a small row is 67, and leftover pixels
         // are dropped.
         settingsRowHeight = screenHeight / settingsRowCount;
