@@ -170,24 +170,24 @@ public class CommandController : MonoBehaviour
         string commandPart = commandPartsArray[0];
         string commandParameter1 = null;
         string commandParameter2 = null;
-        bool numParameters1 = false;
-        bool numParameters2 = false;
+        bool hasParameter1 = false;
+        bool hasParameter2 = false;
         if(commandPartsArray.Length > 1)
         {
-            numParameters1 = true;
+            hasParameter1 = true;
             commandParameter1 = commandPartsArray[1];
             if(commandPartsArray.Length > 2)
             {
-                numParameters2 = true;
+                hasParameter2 = true;
                 commandParameter2 = commandPartsArray[2];
             } else
             {
-                numParameters2 = false;
+                hasParameter2 = false;
             }
         } else
         {
-            numParameters1 = false;
-            numParameters2 = false;
+            hasParameter1 = false;
+            hasParameter2 = false;
         }
         // Matching is case-sensitive, so "!Skip" is ignored.
         if (!commandList.ContainsKey(commandPart))
@@ -206,7 +206,7 @@ public class CommandController : MonoBehaviour
                 SendMessageToTwitch("Solve anagrams by typing answers in chat. " + gibberish);
                 break;
             case COMMAND_INFINIWORDS_COMMAND:
-                if(numParameters1 && commandList.ContainsKey(commandParameter1))
+                if(hasParameter1 && commandList.ContainsKey(commandParameter1))
                 {
                     string response = "!" + commandParameter1 + ": ";
                     response += commandList[commandParameter1];
@@ -226,7 +226,7 @@ public class CommandController : MonoBehaviour
                 SendMessageToTwitch("https://infiniwords.example");
                 break;
             case COMMAND_JOIN_TEAM:
-                if (currentState == GameState.TeamSetup && controller.teamSignupActive && numParameters1)
+                if (currentState == GameState.TeamSetup && controller.teamSignupActive && hasParameter1)
                 {
                     // A non-numeric team number gives null, which the lookup is expected to treat
                     // as no team, leading to the error reply below.
@@ -242,7 +242,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_LEAVE_TEAM:
-                if (currentState == GameState.TeamSetup && controller.teamSignupActive && numParameters1)
+                if (currentState == GameState.TeamSetup && controller.teamSignupActive && hasParameter1)
                 {
                     int? teamNumber = ConvertParameterToInteger(commandParameter1);
                     TeamSetupBoxController teamBoxController = controller.teamController.FindTeamSetupBoxControllerByNumber(teamNumber);
@@ -257,7 +257,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_WHO_TEAM:
-                if(numParameters1 && controller.teamController.hasTeams)
+                if(hasParameter1 && controller.teamController.hasTeams)
                 {
                     int? teamNumber = ConvertParameterToInteger(commandParameter1);
                     TeamSetupBoxController teamBoxController = controller.teamController.FindTeamSetupBoxControllerByNumber(teamNumber);
@@ -274,7 +274,7 @@ public class CommandController : MonoBehaviour
                     Leaderboard board = controller.correctLeaderboard;
                     string title = "Leaderboard";
                     // With teams, a team number picks that team's board.
-                    if (numParameters1 && controller.teamController.hasTeams)
+                    if (hasParameter1 && controller.teamController.hasTeams)
                     {
                         Team team = controller.teamController.FindTeamByNumber(ConvertParameterToInteger(commandParameter1) ?? 0);
                         if (team == null || !team.isActive)
@@ -301,7 +301,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_NICE:
-                if(controller.gameActive && numParameters1 && controller.settingsController.boolSettings["showNiceboard"])
+                if(controller.gameActive && hasParameter1 && controller.settingsController.boolSettings["showNiceboard"])
                 {
                     // Lower-cased before lookup, so leaderboard names are expected to be stored in
                     // lower case.
@@ -350,7 +350,7 @@ public class CommandController : MonoBehaviour
                 if (controller.postgameActive || controller.gameActive)
                 {
                     string targetPlayer = username;
-                    if (numParameters1)
+                    if (hasParameter1)
                     {
                         targetPlayer = commandParameter1;
                     }
@@ -377,7 +377,7 @@ public class CommandController : MonoBehaviour
                 if (currentState == GameState.Postgame || currentState == GameState.Game)
                 {
                     string targetPlayer = username;
-                    if (numParameters1)
+                    if (hasParameter1)
                     {
                         targetPlayer = commandParameter1;
                     }
@@ -394,7 +394,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_WHO_GOT:
-                if((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1)
+                if((currentState == GameState.Postgame || currentState == GameState.Game) && hasParameter1)
                 {
                     string winnerMessage = controller.FindAnswererOfQuestion(commandParameter1);
                     if (winnerMessage != null)
@@ -404,7 +404,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_WRONG:
-                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1)
+                if ((currentState == GameState.Postgame || currentState == GameState.Game) && hasParameter1)
                 {
                     string wrongMessage = controller.GetWrongGuessesForQuestion(commandParameter1);
                     if (wrongMessage != null)
@@ -414,7 +414,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_SKIP:
-                if (currentState == GameState.Game && numParameters1 && IsStreamer(username))
+                if (currentState == GameState.Game && hasParameter1 && IsStreamer(username))
                 {
                     // The parameter is converted to its alphagram so any ordering of the letters
                     // finds the on-screen question.
@@ -431,7 +431,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_SOLVE:
-                if (currentState == GameState.Game && numParameters1 && IsStreamer(username))
+                if (currentState == GameState.Game && hasParameter1 && IsStreamer(username))
                 {
                     string alpha = controller.GetAlpha(commandParameter1.Trim().ToUpper());
                     if (controller.currentQuestions.ContainsKey(alpha))
@@ -446,7 +446,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_DEFINE:
-                if (numParameters1 && controller.enableDefineCommand)
+                if (hasParameter1 && controller.enableDefineCommand)
                 {
                     // Upper-cased because words are looked up in upper case; the reply is sent
                     // even when the lookup gives no definition.
@@ -456,21 +456,21 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_SHUFFLE:
-                if (currentState == GameState.Game && numParameters1 && controller.enableShuffleCommand)
+                if (currentState == GameState.Game && hasParameter1 && controller.enableShuffleCommand)
                 {
                     bool isUnshuffling = false;
                     controller.ShuffleQuestionByAlphagram(commandParameter1, isUnshuffling);
                 }
                 break;
             case COMMAND_UNSHUFFLE:
-                if (currentState == GameState.Game && numParameters1 && controller.enableShuffleCommand)
+                if (currentState == GameState.Game && hasParameter1 && controller.enableShuffleCommand)
                 {
                     bool isUnshuffling = true;
                     controller.ShuffleQuestionByAlphagram(commandParameter1, isUnshuffling);
                 }
                 break;
             case COMMAND_STARTS_WITH:
-                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1 && controller.enableStartsWithCommand)
+                if ((currentState == GameState.Postgame || currentState == GameState.Game) && hasParameter1 && controller.enableStartsWithCommand)
                 {
                     bool endsWith = false;
                     string startsWithMessage = controller.GetStartsWithForQuestion(commandParameter1, endsWith);
@@ -481,7 +481,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_ENDS_WITH:
-                if ((currentState == GameState.Postgame || currentState == GameState.Game) && numParameters1 && controller.enableStartsWithCommand)
+                if ((currentState == GameState.Postgame || currentState == GameState.Game) && hasParameter1 && controller.enableStartsWithCommand)
                 {
                     bool endsWith = true;
                     string endsWithMessage = controller.GetStartsWithForQuestion(commandParameter1, endsWith);
@@ -492,7 +492,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_GIVE_POINTS:
-                if (currentState == GameState.Game && numParameters1 && numParameters2 && IsStreamer(username))
+                if (currentState == GameState.Game && hasParameter1 && hasParameter2 && IsStreamer(username))
                 {
                     // A non-numeric amount becomes null and is still passed on; the failure reply
                     // then prints an empty amount.
@@ -519,7 +519,7 @@ public class CommandController : MonoBehaviour
                 }
                 break;
             case COMMAND_TAKE_POINTS:
-                if (currentState == GameState.Game && numParameters1 && numParameters2 && IsStreamer(username))
+                if (currentState == GameState.Game && hasParameter1 && hasParameter2 && IsStreamer(username))
                 {
                     bool tookPoints = false;
                     int? pointsAmount = ConvertParameterToInteger(commandParameter2);
@@ -545,9 +545,9 @@ public class CommandController : MonoBehaviour
             case COMMAND_TAKE_NICE:
                 if (currentState == GameState.Game)
                 {
-                    if (numParameters1)
+                    if (hasParameter1)
                     {
-                        if(numParameters2)
+                        if(hasParameter2)
                         {
                             // Checked only when both parameters are present; the player name is
                             // lower-cased to match how niceboard entries are keyed.
