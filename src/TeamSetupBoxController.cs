@@ -24,8 +24,8 @@ public class TeamSetupBoxController : MonoBehaviour, IResizable
 
     public List<Image> setupBoxCells;
 
-    private float _fontsize;
-    public float FontSize { get => _fontsize; set { _fontsize = value; UpdateFontSize(); } }
+    private float _fontSize;
+    public float FontSize { get => _fontSize; set { _fontSize = value; UpdateFontSize(); } }
 
     /// <summary>
     /// Cell size and spacing are fractions of the screen and are only multiplied into pixels in
