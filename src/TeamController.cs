@@ -89,8 +89,8 @@ public class TeamController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The nullable number lets callers look up a box with no number; a null only matches a box
-    /// whose teamNumber is also null.
+    /// The nullable number lets callers look up a box with no number; a box's teamNumber is an int,
+    /// so a null matches no box.
     /// </summary>
     public TeamSetupBoxController FindTeamSetupBoxControllerByNumber(int? tempNumber)
     {
