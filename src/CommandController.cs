@@ -332,8 +332,7 @@ public class CommandController : MonoBehaviour
                         // when the sender's username arrives in lower case.
                         if(targetPlayer == username)
                         {
-                            string deniedNice = "!nices cannot be awarded to oneself";
-                            SendMessageToTwitch(deniedNice);
+                            SendMessageToTwitch("!nices cannot be awarded to oneself");
                             // Returns straight out of HandleCommand; no later step runs for this
                             // message.
                             return;
