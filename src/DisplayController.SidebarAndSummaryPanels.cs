@@ -150,12 +150,12 @@ public partial class DisplayController : MonoBehaviour
                 leaderboardLabelPosition.y -= gameplayDefs.sideBarRow;
                 controller.correctLeaderboard.Show();
                 UIElement correctLeaderboardBoxUIElement = controller.correctLeaderboard.leaderboardBox.GetComponent<UIElement>();
-                UIElement correctLeaderboarTitleLabelUIElement = controller.correctLeaderboard.titleLabel.GetComponent<UIElement>();
+                UIElement correctLeaderboardTitleLabelUIElement = controller.correctLeaderboard.titleLabel.GetComponent<UIElement>();
                 correctLeaderboardBoxUIElement.Position = leaderboardPosition;
                 correctLeaderboardBoxUIElement.Size = leaderboardSize;
-                correctLeaderboarTitleLabelUIElement.Position = leaderboardLabelPosition;
-                correctLeaderboarTitleLabelUIElement.Size = leaderboardLabelSize;
-                correctLeaderboarTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
+                correctLeaderboardTitleLabelUIElement.Position = leaderboardLabelPosition;
+                correctLeaderboardTitleLabelUIElement.Size = leaderboardLabelSize;
+                correctLeaderboardTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
             }
             else
             {
@@ -167,12 +167,12 @@ public partial class DisplayController : MonoBehaviour
                 leaderboardLabelPosition.y -= gameplayDefs.sideBarRow;
                 controller.incorrectLeaderboard.Show();
                 UIElement incorrectLeaderboardBoxUIElement = controller.incorrectLeaderboard.leaderboardBox.GetComponent<UIElement>();
-                UIElement incorrectLeaderboarTitleLabelUIElement = controller.incorrectLeaderboard.titleLabel.GetComponent<UIElement>();
+                UIElement incorrectLeaderboardTitleLabelUIElement = controller.incorrectLeaderboard.titleLabel.GetComponent<UIElement>();
                 incorrectLeaderboardBoxUIElement.Position = leaderboardPosition;
                 incorrectLeaderboardBoxUIElement.Size = leaderboardSize;
-                incorrectLeaderboarTitleLabelUIElement.Position = leaderboardLabelPosition;
-                incorrectLeaderboarTitleLabelUIElement.Size = leaderboardLabelSize;
-                incorrectLeaderboarTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
+                incorrectLeaderboardTitleLabelUIElement.Position = leaderboardLabelPosition;
+                incorrectLeaderboardTitleLabelUIElement.Size = leaderboardLabelSize;
+                incorrectLeaderboardTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
             }
             else
             {
@@ -184,12 +184,12 @@ public partial class DisplayController : MonoBehaviour
                 leaderboardLabelPosition.y -= gameplayDefs.sideBarRow;
                 controller.niceLeaderboard.Show();
                 UIElement niceLeaderboardBoxUIElement = controller.niceLeaderboard.leaderboardBox.GetComponent<UIElement>();
-                UIElement niceLeaderboarTitleLabelUIElement = controller.niceLeaderboard.titleLabel.GetComponent<UIElement>();
+                UIElement niceLeaderboardTitleLabelUIElement = controller.niceLeaderboard.titleLabel.GetComponent<UIElement>();
                 niceLeaderboardBoxUIElement.Position = leaderboardPosition;
                 niceLeaderboardBoxUIElement.Size = leaderboardSize;
-                niceLeaderboarTitleLabelUIElement.Position = leaderboardLabelPosition;
-                niceLeaderboarTitleLabelUIElement.Size = leaderboardLabelSize;
-                niceLeaderboarTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
+                niceLeaderboardTitleLabelUIElement.Position = leaderboardLabelPosition;
+                niceLeaderboardTitleLabelUIElement.Size = leaderboardLabelSize;
+                niceLeaderboardTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
             }
             else
             {
