@@ -468,10 +468,10 @@ public partial class DisplayController : MonoBehaviour
                 // generation does not start.
                 if (dictionaryName == "") {UpdateDialogBox("Enter a name for this word list","OK");ShowDialogBoxPanel();return;}
 
-                // The lexicon, valid-file flag and trie option are fixed here rather than taken
+                // The lexicon, custom flag and probabilities flag are fixed here rather than taken
                 // from the panel.
                 string dictionaryLexicon = "";
-                bool validFile = true;
+                bool isCustom = true;
                 string path = dictionaryPathBox.text;
                 // Quote marks are stripped so a path pasted with quotes around it still works. Any
                 // quote inside a file name is lost as well.
@@ -479,11 +479,11 @@ public partial class DisplayController : MonoBehaviour
                 path = path.Replace("'",string.Empty);
                 if (path == "") {UpdateDialogBox("Enter a path to the word list text file","OK");ShowDialogBoxPanel();return;}
 
-                bool createTrieFromDictionary = false;
+                bool fileHasProbabilities = false;
                 // Commas and spaces are separators. Every other character becomes one extra
                 // lexicon symbol, so "x, y" gives ['x','y']. An empty box gives an empty list.
                 List<char> additionalDictionaryLexiconSymbols = new List<char>(additionalLexiconSymbolsBox.text.Replace(",",string.Empty).Replace(" ",string.Empty).ToCharArray());
-                controller.databaseController.GenerateDictionary(dictionaryName: dictionaryName,dictionaryLongName: dictionaryLexicon,isCustom: validFile,filePath: path,fileHasProbabilities: createTrieFromDictionary,additionalLexiconChars: additionalDictionaryLexiconSymbols);
+                controller.databaseController.GenerateDictionary(dictionaryName: dictionaryName,dictionaryLongName: dictionaryLexicon,isCustom: isCustom,filePath: path,fileHasProbabilities: fileHasProbabilities,additionalLexiconChars: additionalDictionaryLexiconSymbols);
             }
         });
         LoadDictionariesPanel();
