@@ -10,14 +10,14 @@ public partial class DisplayController : MonoBehaviour
         // settings.
         Transform tempSettingsPanelTransform = controller.settingsPanels[3].transform;
 
-        Vector2 tempPosition = new Vector2(0.6f, 0.75f), tempSize = new Vector2(0.4f, 0.75f);
-        Vector2 tempTextLabelPosition = new Vector2(0.2f, 0.0625f);
-        Vector2 tempTextLabelSize = new Vector2(0.08f, 0.05f);
+        Vector2 tempPosition = new Vector2(0.6f, 0.75f), tempTextLabelPosition = new Vector2(0.4f, 0.75f);
+        Vector2 tempTextLabelSize = new Vector2(0.2f, 0.0625f);
+        Vector2 tempSize = new Vector2(0.08f, 0.05f);
         // The full screen key must exist in boolSettings, since indexing a missing key throws
         // rather than defaulting to off.
-        toggleFullScreenButton = CreateSettingsToggleButtonUIElement(tempPosition, tempTextLabelSize, tempSize, tempTextLabelPosition, tempSettingsPanelTransform, "Full Screen", "Full screen", 0.02840909f, controller.settingsController.boolSettings["isFullScreen"], ToggleFullScreen);
+        toggleFullScreenButton = CreateSettingsToggleButtonUIElement(tempPosition, tempSize, tempTextLabelPosition, tempTextLabelSize, tempSettingsPanelTransform, "Full Screen", "Full screen", 0.02840909f, controller.settingsController.boolSettings["isFullScreen"], ToggleFullScreen);
 
-        CreateUIElement<Text>(controller.infoLabelTextPrefab, new Vector2(0.4f, 0.6875f), tempTextLabelPosition, tempSettingsPanelTransform, "Resolution", 0.02f);
+        CreateUIElement<Text>(controller.infoLabelTextPrefab, new Vector2(0.4f, 0.6875f), tempTextLabelSize, tempSettingsPanelTransform, "Resolution", 0.02f);
         resolutionDropdown = CreateUIElement<Dropdown>(controller.dropdownPrefab, new Vector2(0.6f, 0.6875f), new Vector2(0.2f, 0.04761905f), tempSettingsPanelTransform, "", 0.02857143f);
         // The prefab's placeholder options are cleared so the dropdown lists only the resolutions
         // from resolutionController, keeping its indexes in step with that list.
