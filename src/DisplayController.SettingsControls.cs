@@ -54,7 +54,7 @@ public partial class DisplayController : MonoBehaviour
         
         // Exactly one flag is set from the current mode; a mode not listed here leaves every score
         // toggle unchecked.
-        bool noScoreToggleIsOn = false, PointPerWordIsOn = false, isLengthIsOn = false, xPointsPerCharIsOn = false, squareLengthIsOn = false;
+        bool noScoreToggleIsOn = false, pointPerWordIsOn = false, wordLengthIsOn = false, doubleWordLengthIsOn = false, squareLengthIsOn = false;
         ScoreMode currentScoreMode = controller.gameStateController.currentScoreMode;
 
         if (currentScoreMode == ScoreMode.None)
@@ -63,15 +63,15 @@ public partial class DisplayController : MonoBehaviour
         }
         else if (currentScoreMode == ScoreMode.PointPerWord)
         {
-            PointPerWordIsOn = true;
+            pointPerWordIsOn = true;
         }
         else if (currentScoreMode == ScoreMode.WordLength)
         {
-            isLengthIsOn = true;
+            wordLengthIsOn = true;
         }
         else if (currentScoreMode == ScoreMode.DoubleWordLength)
         {
-            xPointsPerCharIsOn = true;
+            doubleWordLengthIsOn = true;
         }
         else if (currentScoreMode == ScoreMode.SquareWordLength)
         {
@@ -84,13 +84,13 @@ public partial class DisplayController : MonoBehaviour
         noScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "No scoring", 0.02840909f, noScoreToggleIsOn, ScoreMode.None);
 
         tempPosition = new Vector2(0.4f, 0.6875f);
-        pointPerWordScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "One point per word", 0.02840909f, PointPerWordIsOn, ScoreMode.PointPerWord);
+        pointPerWordScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "One point per word", 0.02840909f, pointPerWordIsOn, ScoreMode.PointPerWord);
         
         tempPosition = new Vector2(0.4f, 0.625f);
-        wordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is length of word", 0.02840909f, isLengthIsOn, ScoreMode.WordLength);
+        wordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is length of word", 0.02840909f, wordLengthIsOn, ScoreMode.WordLength);
 
         tempPosition = new Vector2(0.4f, 0.5625f);
-        doubleWordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is double length of word", 0.02840909f, xPointsPerCharIsOn, ScoreMode.DoubleWordLength);
+        doubleWordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is double length of word", 0.02840909f, doubleWordLengthIsOn, ScoreMode.DoubleWordLength);
 
         tempPosition = new Vector2(0.4f, 0.5f);
         squareWordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is square of length of word", 0.02840909f, squareLengthIsOn, ScoreMode.SquareWordLength);
