@@ -350,8 +350,8 @@ public partial class DisplayController : MonoBehaviour
     public void InitTeamSetupPanel()
     {
         Transform teamSetupTransform = controller.teamSetupPanel.transform;
-        float manualScroll = 0.33333334f;
-        Vector2 tempSize = new Vector2(0.2f, manualScroll);
+        float teamSetupBoxHeight = 0.33333334f;
+        Vector2 tempSize = new Vector2(0.2f, teamSetupBoxHeight);
         Vector2 tempPosition = new Vector2(0.5f, 0.8333333f);
         int i = 0;
 
