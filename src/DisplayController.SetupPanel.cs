@@ -21,17 +21,17 @@ public partial class DisplayController : MonoBehaviour
         Transform panel = controller.setupPanel.transform;
         // Layout values are fractions of the panel, with positions as anchor centres and sizes as
         // width/height fractions.
-        float logoHeight = 0.2857143f;
+        float logoWidth = 0.2857143f;
         float spriteWidth = controller.logoSprite.rect.width;
         // The sprite's aspect ratio, corrected by screenRatio, so the logo keeps its shape on any
         // screen. For example, a 400x200 sprite with screenRatio 1 gives 0.5.
-        float spriteHeight = controller.logoSprite.rect.height * screenRatio / spriteWidth;
+        float spriteAspectRatio = controller.logoSprite.rect.height * screenRatio / spriteWidth;
         // The logo's second size component comes from its first one times the aspect ratio: 0.2857
         // × 0.5 ≈ 0.143 in the example above.
-        float logoWidth = logoHeight * spriteHeight;
+        float logoHeight = logoWidth * spriteAspectRatio;
         logo = CreateUIElement<UnityEngine.UI.Image>(
             controller.imagePrefab,
-            new Vector2(0.5f, 0.8571429f), new Vector2(logoHeight, logoWidth),
+            new Vector2(0.5f, 0.8571429f), new Vector2(logoWidth, logoHeight),
             panel,
             null,
             null, null, null, null, null, false
