@@ -410,8 +410,8 @@ public partial class DisplayController : MonoBehaviour
     {
         // The box holds minutes and the saved value is in seconds; 1.5 becomes 90, and the cast
         // drops any fractional second.
-        int minuteTime = (int)(float.Parse(timeBox.text) * 60);
-        controller.settingsController.SaveSetting("timeLimit", minuteTime);
+        int timeLimit = (int)(float.Parse(timeBox.text) * 60);
+        controller.settingsController.SaveSetting("timeLimit", timeLimit);
     }
 
     public void HandleTimeIncrementChanged()
