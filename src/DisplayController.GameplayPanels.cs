@@ -315,7 +315,7 @@ public partial class DisplayController : MonoBehaviour
                     // Team columns are a third of the width, centred at (n-1)/3 + 1/6: the first
                     // active team gets 0.1667, the second 0.5, the third 0.8333. Inactive teams are
                     // skipped without using up a column.
-                    float xPos = ((float)1f/3f)*(numberOfTeams-1)+((float)1f/6f);
+                    float xPos = (1f/3f)*(numberOfTeams-1)+(1f/6f);
                     // 0.26666668 is 0.8 of a 1/3 column. That leaves a gap between neighbouring
                     // team boxes.
                     InputField testBox = this.CreateUIElement<InputField>(this.controller.inputFieldPrefab, new Vector2(xPos, 0.3f), new Vector2(0.26666668f, 0.25f), panelTransform, "Team members: enter test messages in chat", 1f/32f, null, TextAnchor.UpperLeft, null, VerticalWrapMode.Overflow);

@@ -1147,9 +1147,8 @@ public partial class DisplayController : MonoBehaviour
             }
             foreach (Dropdown dropdown in dropdowns)
             {
-                Component dropdownComponent = dropdown as Component;
-                dropdownComponent.GetComponent<Image>().color = inputBg;
-                Image[] dropdownImages = dropdownComponent.gameObject.GetComponentsInChildren<Image>();
+                dropdown.GetComponent<Image>().color = inputBg;
+                Image[] dropdownImages = dropdown.gameObject.GetComponentsInChildren<Image>();
                 foreach (Image dropdownImage in dropdownImages)
                 {
                     dropdownImage.color = inputBg;

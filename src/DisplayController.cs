@@ -472,7 +472,7 @@ public partial class DisplayController : MonoBehaviour {
         controller.gameFont.RequestCharactersInTexture ( "a", questionFontSize, FontStyle.Normal );
         controller.gameFont.GetCharacterInfo ( 'a', out CharacterInfo characterInfo, questionFontSize, FontStyle.Normal );
         questionCharacterWidth = characterInfo.advance;
-        questionCharacterRatio = (float)questionFontSize / (float)questionCharacterWidth;
+        questionCharacterRatio = (float)questionFontSize / questionCharacterWidth;
 
         // questionHeight is still whatever it was before here. HandleChangedDimensions sets it
         // again from the grid.
