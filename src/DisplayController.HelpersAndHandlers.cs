@@ -58,8 +58,7 @@ public partial class DisplayController : MonoBehaviour
                          ShowDialogBoxPanel();
                      } else
                      {
-						string dialogText = "Cannot delete the currently active dictionary";
-                        UpdateDialogBox(dialogText, "OK");
+                        UpdateDialogBox("Cannot delete the currently active dictionary", "OK");
                         ShowDialogBoxPanel();
                      }
                  });                

@@ -76,8 +76,7 @@ public partial class DisplayController : MonoBehaviour
             // The dropdown only records the choice and raises a flag; the resolution itself is
             // applied elsewhere.
             int resIndex = resolutionDropdown.value;
-            Resolution resolution = controller.resolutionController.getResolutionByIndex(resIndex);
-            selectedResolution = resolution;
+            selectedResolution = controller.resolutionController.getResolutionByIndex(resIndex);
             resolutionChangedFromDropdown = true;
 
         }

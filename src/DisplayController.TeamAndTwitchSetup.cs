@@ -161,9 +161,7 @@ public partial class DisplayController : MonoBehaviour
 	public Text CreateSetupTextUIElement(string tempTextString, Vector2 tempPosition, Vector2 tempSize, string tempDisplayText, int tempFontSize, Transform tempTransform)
 	{
 		
-		Text tempInfoLabelText = CreateUIElement(controller.infoLabelTextPrefab, tempPosition, tempSize, tempTransform, tempDisplayText, tempFontSize);
-		
-		return tempInfoLabelText;
+		return CreateUIElement(controller.infoLabelTextPrefab, tempPosition, tempSize, tempTransform, tempDisplayText, tempFontSize);
 	}
 	
 	
