@@ -291,11 +291,11 @@ public partial class DisplayController : MonoBehaviour
             // Clicking the words-solved count lists that player's solved words below the grid.
             wordsSolvedClicker.Init(this, playerStats, StatsCellTypes.WordsSolved);
 
-            Image plusMinusCell = GetSubmittedAnswerCell();
-            SetSubmittedAnswerText(plusMinusCell, "View Stats", fontSize);
-            SetSubmittedAnswerTextRect(plusMinusCell, cellSize);
-            plusMinusCell.transform.SetParent(contentPanel);
-            PlayerStatsCellClicker playerStatsClicker = plusMinusCell.gameObject.AddComponent<PlayerStatsCellClicker>();
+            Image viewStatsCell = GetSubmittedAnswerCell();
+            SetSubmittedAnswerText(viewStatsCell, "View Stats", fontSize);
+            SetSubmittedAnswerTextRect(viewStatsCell, cellSize);
+            viewStatsCell.transform.SetParent(contentPanel);
+            PlayerStatsCellClicker playerStatsClicker = viewStatsCell.gameObject.AddComponent<PlayerStatsCellClicker>();
             playerStatsClicker.Init(this, playerStats, StatsCellTypes.Stats);
         }
 
