@@ -62,9 +62,9 @@ public partial class DisplayController : MonoBehaviour
     public void UpdateAllResizableUIElements()
     {
         int i = 0;
-        foreach (var statBox in resizableUIElements)
+        foreach (var resizable in resizableUIElements)
         {
-            statBox.Resize();
+            resizable.Resize();
             i++;
         }
     }
