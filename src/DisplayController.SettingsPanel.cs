@@ -101,7 +101,7 @@ public partial class DisplayController : MonoBehaviour
     SettingsButtonController settingsPanelGameplayButtonController = showGameplaySettingsPanelButton.gameObject.AddComponent<SettingsButtonController>();
     settingsPanelGameplayButtonController.Init(this, showGameplaySettingsPanelButton, "Gameplay");
     // The listener looks up the SettingsButtonController at click time, so the component must
-    // already be added (line 81) before any click. MakeSelected runs before the subpanel is
+    // already be added (just above) before any click. MakeSelected runs before the subpanel is
     // swapped.
     showGameplaySettingsPanelButton.onClick.AddListener(() => { showGameplaySettingsPanelButton.GetComponent<SettingsButtonController>().MakeSelected(); ShowSettingsSubpanel(controller.settingsPanels[0].gameObject); });
     // Marks Gameplay as the starting tab so the highlight agrees with subpanel 0, which is shown
