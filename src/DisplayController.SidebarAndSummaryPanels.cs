@@ -150,12 +150,12 @@ public partial class DisplayController : MonoBehaviour
                 leaderboardLabelPosition.y -= gameplayDefs.sideBarRow;
                 controller.correctLeaderboard.Show();
                 UIElement correctLeaderboardBoxUIElement = controller.correctLeaderboard.leaderboardBox.GetComponent<UIElement>();
-                UIElement correctLeaderboarTitleLabelUIElement = controller.correctLeaderboard.titleLabel.GetComponent<UIElement>();
+                UIElement correctLeaderboardTitleLabelUIElement = controller.correctLeaderboard.titleLabel.GetComponent<UIElement>();
                 correctLeaderboardBoxUIElement.Position = leaderboardPosition;
                 correctLeaderboardBoxUIElement.Size = leaderboardSize;
-                correctLeaderboarTitleLabelUIElement.Position = leaderboardLabelPosition;
-                correctLeaderboarTitleLabelUIElement.Size = leaderboardLabelSize;
-                correctLeaderboarTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
+                correctLeaderboardTitleLabelUIElement.Position = leaderboardLabelPosition;
+                correctLeaderboardTitleLabelUIElement.Size = leaderboardLabelSize;
+                correctLeaderboardTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
             }
             else
             {
@@ -167,12 +167,12 @@ public partial class DisplayController : MonoBehaviour
                 leaderboardLabelPosition.y -= gameplayDefs.sideBarRow;
                 controller.incorrectLeaderboard.Show();
                 UIElement incorrectLeaderboardBoxUIElement = controller.incorrectLeaderboard.leaderboardBox.GetComponent<UIElement>();
-                UIElement incorrectLeaderboarTitleLabelUIElement = controller.incorrectLeaderboard.titleLabel.GetComponent<UIElement>();
+                UIElement incorrectLeaderboardTitleLabelUIElement = controller.incorrectLeaderboard.titleLabel.GetComponent<UIElement>();
                 incorrectLeaderboardBoxUIElement.Position = leaderboardPosition;
                 incorrectLeaderboardBoxUIElement.Size = leaderboardSize;
-                incorrectLeaderboarTitleLabelUIElement.Position = leaderboardLabelPosition;
-                incorrectLeaderboarTitleLabelUIElement.Size = leaderboardLabelSize;
-                incorrectLeaderboarTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
+                incorrectLeaderboardTitleLabelUIElement.Position = leaderboardLabelPosition;
+                incorrectLeaderboardTitleLabelUIElement.Size = leaderboardLabelSize;
+                incorrectLeaderboardTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
             }
             else
             {
@@ -184,12 +184,12 @@ public partial class DisplayController : MonoBehaviour
                 leaderboardLabelPosition.y -= gameplayDefs.sideBarRow;
                 controller.niceLeaderboard.Show();
                 UIElement niceLeaderboardBoxUIElement = controller.niceLeaderboard.leaderboardBox.GetComponent<UIElement>();
-                UIElement niceLeaderboarTitleLabelUIElement = controller.niceLeaderboard.titleLabel.GetComponent<UIElement>();
+                UIElement niceLeaderboardTitleLabelUIElement = controller.niceLeaderboard.titleLabel.GetComponent<UIElement>();
                 niceLeaderboardBoxUIElement.Position = leaderboardPosition;
                 niceLeaderboardBoxUIElement.Size = leaderboardSize;
-                niceLeaderboarTitleLabelUIElement.Position = leaderboardLabelPosition;
-                niceLeaderboarTitleLabelUIElement.Size = leaderboardLabelSize;
-                niceLeaderboarTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
+                niceLeaderboardTitleLabelUIElement.Position = leaderboardLabelPosition;
+                niceLeaderboardTitleLabelUIElement.Size = leaderboardLabelSize;
+                niceLeaderboardTitleLabelUIElement.FontSize = gameplayDefs.leaderboardLabelFontSize;
             }
             else
             {
@@ -468,10 +468,10 @@ public partial class DisplayController : MonoBehaviour
                 // generation does not start.
                 if (dictionaryName == "") {UpdateDialogBox("Enter a name for this word list","OK");ShowDialogBoxPanel();return;}
 
-                // The lexicon, valid-file flag and trie option are fixed here rather than taken
+                // The lexicon, custom flag and probabilities flag are fixed here rather than taken
                 // from the panel.
                 string dictionaryLexicon = "";
-                bool validFile = true;
+                bool isCustom = true;
                 string path = dictionaryPathBox.text;
                 // Quote marks are stripped so a path pasted with quotes around it still works. Any
                 // quote inside a file name is lost as well.
@@ -479,11 +479,11 @@ public partial class DisplayController : MonoBehaviour
                 path = path.Replace("'",string.Empty);
                 if (path == "") {UpdateDialogBox("Enter a path to the word list text file","OK");ShowDialogBoxPanel();return;}
 
-                bool createTrieFromDictionary = false;
+                bool fileHasProbabilities = false;
                 // Commas and spaces are separators. Every other character becomes one extra
                 // lexicon symbol, so "x, y" gives ['x','y']. An empty box gives an empty list.
                 List<char> additionalDictionaryLexiconSymbols = new List<char>(additionalLexiconSymbolsBox.text.Replace(",",string.Empty).Replace(" ",string.Empty).ToCharArray());
-                controller.databaseController.GenerateDictionary(dictionaryName: dictionaryName,dictionaryLongName: dictionaryLexicon,isCustom: validFile,filePath: path,fileHasProbabilities: createTrieFromDictionary,additionalLexiconChars: additionalDictionaryLexiconSymbols);
+                controller.databaseController.GenerateDictionary(dictionaryName: dictionaryName,dictionaryLongName: dictionaryLexicon,isCustom: isCustom,filePath: path,fileHasProbabilities: fileHasProbabilities,additionalLexiconChars: additionalDictionaryLexiconSymbols);
             }
         });
         LoadDictionariesPanel();

@@ -291,11 +291,11 @@ public partial class DisplayController : MonoBehaviour
             // Clicking the words-solved count lists that player's solved words below the grid.
             wordsSolvedClicker.Init(this, playerStats, StatsCellTypes.WordsSolved);
 
-            Image plusMinusCell = GetSubmittedAnswerCell();
-            SetSubmittedAnswerText(plusMinusCell, "View Stats", fontSize);
-            SetSubmittedAnswerTextRect(plusMinusCell, cellSize);
-            plusMinusCell.transform.SetParent(contentPanel);
-            PlayerStatsCellClicker playerStatsClicker = plusMinusCell.gameObject.AddComponent<PlayerStatsCellClicker>();
+            Image viewStatsCell = GetSubmittedAnswerCell();
+            SetSubmittedAnswerText(viewStatsCell, "View Stats", fontSize);
+            SetSubmittedAnswerTextRect(viewStatsCell, cellSize);
+            viewStatsCell.transform.SetParent(contentPanel);
+            PlayerStatsCellClicker playerStatsClicker = viewStatsCell.gameObject.AddComponent<PlayerStatsCellClicker>();
             playerStatsClicker.Init(this, playerStats, StatsCellTypes.Stats);
         }
 
@@ -1147,9 +1147,8 @@ public partial class DisplayController : MonoBehaviour
             }
             foreach (Dropdown dropdown in dropdowns)
             {
-                Component dropdownComponent = dropdown as Component;
-                dropdownComponent.GetComponent<Image>().color = inputBg;
-                Image[] dropdownImages = dropdownComponent.gameObject.GetComponentsInChildren<Image>();
+                dropdown.GetComponent<Image>().color = inputBg;
+                Image[] dropdownImages = dropdown.gameObject.GetComponentsInChildren<Image>();
                 foreach (Image dropdownImage in dropdownImages)
                 {
                     dropdownImage.color = inputBg;

@@ -10,14 +10,14 @@ public partial class DisplayController : MonoBehaviour
         // settings.
         Transform tempSettingsPanelTransform = controller.settingsPanels[3].transform;
 
-        Vector2 tempPosition = new Vector2(0.6f, 0.75f), tempSize = new Vector2(0.4f, 0.75f);
-        Vector2 tempTextLabelPosition = new Vector2(0.2f, 0.0625f);
-        Vector2 tempTextLabelSize = new Vector2(0.08f, 0.05f);
+        Vector2 tempPosition = new Vector2(0.6f, 0.75f), tempTextLabelPosition = new Vector2(0.4f, 0.75f);
+        Vector2 tempTextLabelSize = new Vector2(0.2f, 0.0625f);
+        Vector2 tempSize = new Vector2(0.08f, 0.05f);
         // The full screen key must exist in boolSettings, since indexing a missing key throws
         // rather than defaulting to off.
-        toggleFullScreenButton = CreateSettingsToggleButtonUIElement(tempPosition, tempTextLabelSize, tempSize, tempTextLabelPosition, tempSettingsPanelTransform, "Full Screen", "Full screen", 0.02840909f, controller.settingsController.boolSettings["isFullScreen"], ToggleFullScreen);
+        toggleFullScreenButton = CreateSettingsToggleButtonUIElement(tempPosition, tempSize, tempTextLabelPosition, tempTextLabelSize, tempSettingsPanelTransform, "Full Screen", "Full screen", 0.02840909f, controller.settingsController.boolSettings["isFullScreen"], ToggleFullScreen);
 
-        CreateUIElement<Text>(controller.infoLabelTextPrefab, new Vector2(0.4f, 0.6875f), tempTextLabelPosition, tempSettingsPanelTransform, "Resolution", 0.02f);
+        CreateUIElement<Text>(controller.infoLabelTextPrefab, new Vector2(0.4f, 0.6875f), tempTextLabelSize, tempSettingsPanelTransform, "Resolution", 0.02f);
         resolutionDropdown = CreateUIElement<Dropdown>(controller.dropdownPrefab, new Vector2(0.6f, 0.6875f), new Vector2(0.2f, 0.04761905f), tempSettingsPanelTransform, "", 0.02857143f);
         // The prefab's placeholder options are cleared so the dropdown lists only the resolutions
         // from resolutionController, keeping its indexes in step with that list.
@@ -54,7 +54,7 @@ public partial class DisplayController : MonoBehaviour
         
         // Exactly one flag is set from the current mode; a mode not listed here leaves every score
         // toggle unchecked.
-        bool noScoreToggleIsOn = false, PointPerWordIsOn = false, isLengthIsOn = false, xPointsPerCharIsOn = false, squareLengthIsOn = false;
+        bool noScoreToggleIsOn = false, pointPerWordIsOn = false, wordLengthIsOn = false, doubleWordLengthIsOn = false, squareLengthIsOn = false;
         ScoreMode currentScoreMode = controller.gameStateController.currentScoreMode;
 
         if (currentScoreMode == ScoreMode.None)
@@ -63,15 +63,15 @@ public partial class DisplayController : MonoBehaviour
         }
         else if (currentScoreMode == ScoreMode.PointPerWord)
         {
-            PointPerWordIsOn = true;
+            pointPerWordIsOn = true;
         }
         else if (currentScoreMode == ScoreMode.WordLength)
         {
-            isLengthIsOn = true;
+            wordLengthIsOn = true;
         }
         else if (currentScoreMode == ScoreMode.DoubleWordLength)
         {
-            xPointsPerCharIsOn = true;
+            doubleWordLengthIsOn = true;
         }
         else if (currentScoreMode == ScoreMode.SquareWordLength)
         {
@@ -84,13 +84,13 @@ public partial class DisplayController : MonoBehaviour
         noScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "No scoring", 0.02840909f, noScoreToggleIsOn, ScoreMode.None);
 
         tempPosition = new Vector2(0.4f, 0.6875f);
-        pointPerWordScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "One point per word", 0.02840909f, PointPerWordIsOn, ScoreMode.PointPerWord);
+        pointPerWordScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "One point per word", 0.02840909f, pointPerWordIsOn, ScoreMode.PointPerWord);
         
         tempPosition = new Vector2(0.4f, 0.625f);
-        wordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is length of word", 0.02840909f, isLengthIsOn, ScoreMode.WordLength);
+        wordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is length of word", 0.02840909f, wordLengthIsOn, ScoreMode.WordLength);
 
         tempPosition = new Vector2(0.4f, 0.5625f);
-        doubleWordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is double length of word", 0.02840909f, xPointsPerCharIsOn, ScoreMode.DoubleWordLength);
+        doubleWordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is double length of word", 0.02840909f, doubleWordLengthIsOn, ScoreMode.DoubleWordLength);
 
         tempPosition = new Vector2(0.4f, 0.5f);
         squareWordLengthScoreToggle = CreateScoreSettingToggleUIElement(tempPosition, tempSize, tempSettingsPanelTransform, "Point value is square of length of word", 0.02840909f, squareLengthIsOn, ScoreMode.SquareWordLength);
@@ -350,8 +350,8 @@ public partial class DisplayController : MonoBehaviour
     public void InitTeamSetupPanel()
     {
         Transform teamSetupTransform = controller.teamSetupPanel.transform;
-        float manualScroll = 0.33333334f;
-        Vector2 tempSize = new Vector2(0.2f, manualScroll);
+        float teamSetupBoxHeight = 0.33333334f;
+        Vector2 tempSize = new Vector2(0.2f, teamSetupBoxHeight);
         Vector2 tempPosition = new Vector2(0.5f, 0.8333333f);
         int i = 0;
 
