@@ -226,7 +226,7 @@ public class DatabaseController
                 return generationResult;
             }
 
-            Dictionary<string, Question> alphagamMap = new Dictionary<string, Question>();
+            Dictionary<string, Question> alphagramMap = new Dictionary<string, Question>();
 
             string line;
             char[] delimiterChars = { ' ' };
@@ -373,15 +373,15 @@ public class DatabaseController
 
                 gottenAlphagram = controller.GetAlpha(gottenWord);
                 Question alphagram;
-                if (alphagamMap.ContainsKey(gottenAlphagram))
+                if (alphagramMap.ContainsKey(gottenAlphagram))
                 {
-                    alphagram = alphagamMap[gottenAlphagram];
+                    alphagram = alphagramMap[gottenAlphagram];
                 }
                 else
                 {
                     alphagram = new Question(gottenAlphagram);
                     alphagram.CalculatePointValue(controller.gameStateController.currentScoreMode);
-                    alphagamMap.Add(gottenAlphagram, alphagram);
+                    alphagramMap.Add(gottenAlphagram, alphagram);
                 }
 
                 // A word listed twice is stored and counted once.
@@ -399,9 +399,9 @@ public class DatabaseController
             // Progress counts one step per alphagram plus one per word. For example, 100
             // alphagrams and 400 words give 500 steps. After the first group with 3 words it
             // reports 4/500, which is 0%.
-            int totalCount = alphagamMap.Count + wordCount;
+            int totalCount = alphagramMap.Count + wordCount;
             int currentCount = 0;
-            foreach (KeyValuePair<string, Question> tuple in alphagamMap)
+            foreach (KeyValuePair<string, Question> tuple in alphagramMap)
             {
                 string alpha = tuple.Key;
                 Question question = tuple.Value;
