@@ -461,7 +461,7 @@ public class DatabaseController
         SQLiteCommand dbcmd = con.CreateCommand();
         dbcmd.CommandText = cmdstring;
         IDataReader reader = dbcmd.ExecuteReader();
-        Dictionary<int, Lexicon> temp_result = new Dictionary<int, Lexicon>();
+        Dictionary<int, Lexicon> result = new Dictionary<int, Lexicon>();
         while (reader.Read())
         {
             int dictionaryId = int.Parse(reader["dictionaryId"].ToString());
@@ -477,10 +477,10 @@ public class DatabaseController
             bool isCustom = int.Parse(reader["isCustom"].ToString()) == 1 ? true : false;
             string dateAdded = reader["dateAdded"].ToString();
             Lexicon dictionary = new Lexicon(dictionaryId, dictionaryName, dictionaryLongName, alphagramCount, wordCount, minLength, maxLength, isActive, isCustom, dateAdded);
-            temp_result.Add(dictionaryId, dictionary);
+            result.Add(dictionaryId, dictionary);
         }
         reader.Close();
-        return temp_result;
+        return result;
     }
 
     public Dictionary<int, Lexicon> GetActiveDictionaries()
@@ -490,7 +490,7 @@ public class DatabaseController
         SQLiteCommand dbcmd = con.CreateCommand();
         dbcmd.CommandText = cmdstring;
         IDataReader reader = dbcmd.ExecuteReader();
-        Dictionary<int, Lexicon> temp_result = new Dictionary<int, Lexicon>();
+        Dictionary<int, Lexicon> result = new Dictionary<int, Lexicon>();
         while (reader.Read())
         {
             int dictionaryId = int.Parse(reader["dictionaryId"].ToString());
@@ -505,10 +505,10 @@ public class DatabaseController
             bool isCustom = int.Parse(reader["isCustom"].ToString()) == 1 ? true : false;
             string dateAdded = reader["dateAdded"].ToString();
             Lexicon dictionary = new Lexicon(dictionaryId, dictionaryName, dictionaryLongName, alphagramCount, wordCount, minLength, maxLength, isActive, isCustom, dateAdded);
-            temp_result.Add(dictionaryId, dictionary);
+            result.Add(dictionaryId, dictionary);
         }
         reader.Close();
-        return temp_result;
+        return result;
     }
 
 
@@ -679,7 +679,7 @@ public class DatabaseController
     /// </summary>
     public Dictionary<string, Question> ProcessQuestions(IDataReader tempReader)
     {
-        Dictionary<string, Question> temp_result = new Dictionary<string, Question>();
+        Dictionary<string, Question> result = new Dictionary<string, Question>();
         while (tempReader.Read())
         {
             string alpha = tempReader["alphagram"].ToString();
@@ -692,15 +692,15 @@ public class DatabaseController
             bool tempExcludeFromTwitch = tempExcludeFromTwitchString == "1";
 
             Question alphagram;
-            if (temp_result.ContainsKey(alpha))
+            if (result.ContainsKey(alpha))
             {
-                alphagram = temp_result[alpha];
+                alphagram = result[alpha];
             }
             else
             {
                 alphagram = new Question(alpha, solutionCount);
                 alphagram.CalculatePointValue(controller.gameStateController.currentScoreMode);
-                temp_result.Add(alpha, alphagram);
+                result.Add(alpha, alphagram);
             }
             Word tempWord = new Word(word, probability, definition, lexiconSymbol);
             alphagram.AddWord(tempWord);
@@ -710,10 +710,10 @@ public class DatabaseController
         // With a probability limit, a group can come back with fewer words than it really has.
         // Such groups are reloaded whole, so every valid answer is accepted.
         if (controller.hasProbabilityLimit) {
-            // Replacements are collected first because temp_result cannot be changed while it is
+            // Replacements are collected first because result cannot be changed while it is
             // being enumerated.
             Dictionary<string, Question> toChange = new Dictionary<string, Question>();
-            foreach (KeyValuePair<string, Question> tuple in temp_result)
+            foreach (KeyValuePair<string, Question> tuple in result)
             {
                 Question alphagram = tuple.Value;
                 if (alphagram.wordCountFromDB != alphagram.wordCount) //then probability filter happened
@@ -724,12 +724,12 @@ public class DatabaseController
             }
             foreach (KeyValuePair<string, Question> tuple in toChange)
             {
-                temp_result.Remove(tuple.Key);
-                temp_result.Add(tuple.Key, tuple.Value);
+                result.Remove(tuple.Key);
+                result.Add(tuple.Key, tuple.Value);
             }
         }
 
-        return temp_result;
+        return result;
     }
 
     /// <summary>
