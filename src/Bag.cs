@@ -85,21 +85,21 @@ public class Bag
         List<char> drawn = new List<char>();
         // Draws come from a copy, so this.tiles never shrinks and separate calls can return the
         // same tiles.
-        List<char> tiles_copy = new List<char>(this.tiles);
+        List<char> tilesCopy = new List<char>(this.tiles);
 
         for (int i = 0; i< tileCount; i++)
         {
             // Asking for more tiles than exist returns a shorter list. Zero or negative counts
             // return an empty list.
-            if(tiles_copy.Count == 0)
+            if(tilesCopy.Count == 0)
             {
                 break;
             }
             // Each index is drawn from the remaining copy, so no tile is picked twice within one
             // call.
-            int index = this.rand.Next(tiles_copy.Count);
-            char tile = tiles_copy.ElementAt(index);
-            tiles_copy.RemoveAt(index);
+            int index = this.rand.Next(tilesCopy.Count);
+            char tile = tilesCopy.ElementAt(index);
+            tilesCopy.RemoveAt(index);
             drawn.Add(tile);
         }
         return drawn;
