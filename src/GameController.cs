@@ -443,7 +443,7 @@ public class GameController : MonoBehaviour
 
     public void LoadSettings()
     {
-        leaderboardEntryCount = (int) settingsController.intSettings["leaderboardLimit"];
+        leaderboardEntryCount = settingsController.intSettings["leaderboardLimit"];
         hasEquivalentWordCountsByLength = settingsController.boolSettings["equivalentWordCountsByLength"];
         dictionaryId = settingsController.intSettings["dictionaryId"];
 
@@ -461,15 +461,15 @@ public class GameController : MonoBehaviour
             currentDictionary = dictionaries[dictionaryId];
         }
 
-        questionColumnCount = (int)settingsController.intSettings["columnCount"];
-        questionRowCount = (int)settingsController.intSettings["rowCount"];
+        questionColumnCount = settingsController.intSettings["columnCount"];
+        questionRowCount = settingsController.intSettings["rowCount"];
         // Derived once at load time. UpdateColumnCount and UpdateRowCount do not recompute it.
         questionsOnScreen = questionColumnCount * questionRowCount;
 
-        wordController.minWordLength = (int)settingsController.intSettings["minWordLength"];
-        wordController.maxWordLength = (int)settingsController.intSettings["maxWordLength"];
+        wordController.minWordLength = settingsController.intSettings["minWordLength"];
+        wordController.maxWordLength = settingsController.intSettings["maxWordLength"];
 
-        questionCount = (int)settingsController.intSettings["questionCount"];
+        questionCount = settingsController.intSettings["questionCount"];
 
         showLexiconSymbols = settingsController.boolSettings["showLexiconSymbols"];
         useConsonantsFirstAlphagrams = settingsController.boolSettings["useConsonantsFirstAlphagrams"];
@@ -478,19 +478,19 @@ public class GameController : MonoBehaviour
         enableShuffleCommand = settingsController.boolSettings["enableShuffleCommand"];
         enableStartsWithCommand = settingsController.boolSettings["enableStartsWithCommand"];
 
-        timeLimit = (int)settingsController.intSettings["timeLimit"];
-        timeIncrement = (int)settingsController.intSettings["timeIncrement"];
-        skipTime = (int)settingsController.intSettings["skipTime"];
-        skipAlertTime = (int)settingsController.intSettings["skipAlertTime"];
+        timeLimit = settingsController.intSettings["timeLimit"];
+        timeIncrement = settingsController.intSettings["timeIncrement"];
+        skipTime = settingsController.intSettings["skipTime"];
+        skipAlertTime = settingsController.intSettings["skipAlertTime"];
 
-        wordController.minProbability = (int)settingsController.intSettings["minProbability"];
-        wordController.maxProbability = (int)settingsController.intSettings["maxProbability"];
+        wordController.minProbability = settingsController.intSettings["minProbability"];
+        wordController.maxProbability = settingsController.intSettings["maxProbability"];
 
-        wordController.minBlankCount = (int)settingsController.intSettings["minBlankCount"];
-        wordController.maxBlankCount = (int)settingsController.intSettings["maxBlankCount"];
+        wordController.minBlankCount = settingsController.intSettings["minBlankCount"];
+        wordController.maxBlankCount = settingsController.intSettings["maxBlankCount"];
 
-        wordController.minAnswers = (int)settingsController.intSettings["minAnswers"];
-        wordController.maxAnswers = (int)settingsController.intSettings["maxAnswers"];
+        wordController.minAnswers = settingsController.intSettings["minAnswers"];
+        wordController.maxAnswers = settingsController.intSettings["maxAnswers"];
 
         ScoreMode scoreMode;
         // On a parse failure the enum default is passed through without any warning.
@@ -744,7 +744,7 @@ public class GameController : MonoBehaviour
                 tempQuestionCount = questionsOnScreen;
             }
 
-            questionCount = (int)tempQuestionCount;
+            questionCount = tempQuestionCount;
         }
 
         if (displayController.lengthToggle.isOn)
