@@ -389,22 +389,22 @@ public class Question
 
         List<char> letters = new List<char>(alpha.ToCharArray());
 
-        List<char> consonants = new List<char>();
-        List<char> notC = new List<char>();
+        List<char> vowelsInAlpha = new List<char>();
+        List<char> consonantsInAlpha = new List<char>();
 
         foreach (char letter in letters)
         {
             if (vowels.Contains(letter))
             {
-                consonants.Add(letter);
+                vowelsInAlpha.Add(letter);
             }
             else
             {
-                notC.Add(letter);
+                consonantsInAlpha.Add(letter);
             }
         }
 
-        return new string(notC.Concat(consonants).ToArray());
+        return new string(consonantsInAlpha.Concat(vowelsInAlpha).ToArray());
     }
 
     /// <summary>
