@@ -230,8 +230,8 @@ public class TrieController
     //Build trie for given dictionary
     public bool GenerateTrie(BackgroundWorker worker, DoWorkEventArgs e, int dictionaryId)
     {
-        bool gameControllerOrDictEditor = !controller.isSolo;
-        Dictionary<string, Question> questions = controller.databaseController.GetAllWords(dictionaryId, gameControllerOrDictEditor);
+        bool excludeFromTwitch = !controller.isSolo;
+        Dictionary<string, Question> questions = controller.databaseController.GetAllWords(dictionaryId, excludeFromTwitch);
 
         Node header = ((Dictionary<int, Node>)e.Argument)[dictionaryId];
 

@@ -122,17 +122,17 @@ public class WordController {
 
         // The flag passed on is the inverse of isSolo.
         if (controller.gameStateController.currentGameType == GameType.Anagrams) {
-            bool limitSolo = !controller.isSolo;
+            bool excludeFromTwitch = !controller.isSolo;
             if (controller.hasLengthLimit) {
                 if (controller.hasProbabilityLimit) {
-                    questionWords = controller.databaseController.GetWordsByLengthAndProbability(minWordLength, maxWordLength, minProbability, maxProbability, limitSolo);
+                    questionWords = controller.databaseController.GetWordsByLengthAndProbability(minWordLength, maxWordLength, minProbability, maxProbability, excludeFromTwitch);
                 } else {
-                    questionWords = controller.databaseController.GetWordsByLength(minWordLength, maxWordLength, limitSolo);
+                    questionWords = controller.databaseController.GetWordsByLength(minWordLength, maxWordLength, excludeFromTwitch);
                 }
             } else if (controller.hasProbabilityLimit) {
-                questionWords = controller.databaseController.GetWordsByProbability(minProbability, maxProbability, limitSolo);
+                questionWords = controller.databaseController.GetWordsByProbability(minProbability, maxProbability, excludeFromTwitch);
             } else {
-                questionWords = controller.databaseController.GetAllWords(controller.dictionaryId, limitSolo);
+                questionWords = controller.databaseController.GetAllWords(controller.dictionaryId, excludeFromTwitch);
             }
         } else {
             questionWords = null;
