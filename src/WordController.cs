@@ -158,7 +158,7 @@ public class WordController {
 
         length = 0;
         int equalityLoopCount = 0;
-        List<int> failedPairs = new List<int>();
+        List<int> surpassedWordLengths = new List<int>();
         i = 0;
         for(; i < loopCount; i++) {
             // Stops early when the pool runs dry, so fewer than loopCount questions may be shown.
@@ -181,8 +181,8 @@ public class WordController {
                     i--;
                     equalityLoopCount++;
                     if (equalityLoopCount > wordLengthEqualityLoopLimit) {
-                        failedPairs.Add(length);
-                        controller.RegenerateTargetWordCounts(failedPairs);
+                        surpassedWordLengths.Add(length);
+                        controller.RegenerateTargetWordCounts(surpassedWordLengths);
                     }
                     continue;
                 }
@@ -217,7 +217,7 @@ public class WordController {
                 // Gets a random question from the full set of questions and adds it to the next questions
                 KeyValuePair<string, Question> item = questionWords.ElementAt(controller.rand.Next(0, questionWords.Count));
                 // The rejection counter resets only on an accepted draw. Past the limit, each
-                // further rejection adds its length to failedPairs and regenerates the targets.
+                // further rejection adds its length to surpassedWordLengths and regenerates the targets.
                 if (controller.hasEquivalentWordCountsByLength && controller.hasQuestionCount) {
                     length = item.Key.Length;
                     if (controller.wordCountsByLength[length] < controller.targetWordCountsByLength[length]) {
@@ -227,8 +227,8 @@ public class WordController {
                         i--;
                         equalityLoopCount++;
                         if (equalityLoopCount > wordLengthEqualityLoopLimit) {
-                            failedPairs.Add(length);
-                            controller.RegenerateTargetWordCounts(failedPairs);
+                            surpassedWordLengths.Add(length);
+                            controller.RegenerateTargetWordCounts(surpassedWordLengths);
                         }
                         continue;
                     }
