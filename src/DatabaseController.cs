@@ -245,7 +245,7 @@ public class DatabaseController
 
                 string gottenWord;
                 string gottenAlphagram;
-                string lastChar;
+                string lexiconSymbol;
                 int probability;
                 string definition;
                 // Format with probabilities: "<word> <probability> <definition>", where the
@@ -258,14 +258,14 @@ public class DatabaseController
 
                     string rawWord = subs[0];
 
-                    char lastCharChar = rawWord[rawWord.Length - 1];
-                    if (allLexiconChars.Contains(lastCharChar)){
+                    char lastChar = rawWord[rawWord.Length - 1];
+                    if (allLexiconChars.Contains(lastChar)){
                         gottenWord = rawWord.Substring(0, rawWord.Length-1);
-                        lastChar = lastCharChar.ToString();
+                        lexiconSymbol = lastChar.ToString();
                     }
                     else {
                         gottenWord = rawWord;
-                        lastChar = "";
+                        lexiconSymbol = "";
                     }
                     
                     probability = 0;
@@ -302,23 +302,23 @@ public class DatabaseController
                     }
 
                     gottenWord = subs[0].ToUpper();
-                    lastChar = "";
+                    lexiconSymbol = "";
                     int lexiconCount = 0;
-                    char lastCharChar = gottenWord[gottenWord.Length - 1];
+                    char lastChar = gottenWord[gottenWord.Length - 1];
                     // Strips up to allLexiconChars.Count trailing symbols. They are taken from the
-                    // end, so "CAT$#" gives word "CAT" and lastChar "#$".
-                    if (allLexiconChars.Contains(lastCharChar))
+                    // end, so "CAT$#" gives word "CAT" and lexiconSymbol "#$".
+                    if (allLexiconChars.Contains(lastChar))
                     {
                         lexiconCount = 0;
                         while (lexiconCount < allLexiconChars.Count)
                         {
-                            lastCharChar = gottenWord[gottenWord.Length - 1];
-                            if (!allLexiconChars.Contains(lastCharChar))
+                            lastChar = gottenWord[gottenWord.Length - 1];
+                            if (!allLexiconChars.Contains(lastChar))
                             {
                                 break;
                             }
                             gottenWord = gottenWord.Substring(0, gottenWord.Length - 1);
-                            lastChar += lastCharChar.ToString();
+                            lexiconSymbol += lastChar.ToString();
                             lexiconCount++;
                         }
                     }
@@ -387,7 +387,7 @@ public class DatabaseController
                 // A word listed twice is stored and counted once.
                 if (!alphagram.ContainsWord(gottenWord))
                 {
-                    alphagram.words.Add(new Word(gottenWord, probability, definition, lastChar));
+                    alphagram.words.Add(new Word(gottenWord, probability, definition, lexiconSymbol));
                     wordCount++;
                 }
             }
