@@ -750,11 +750,8 @@ public class GameController : MonoBehaviour
         if (displayController.lengthToggle.isOn)
         {
             hasLengthLimit = true;
-            int minWordLength = Convert.ToInt32(displayController.minWordLengthBox.text);
-            wordController.minWordLength = minWordLength;
-
-            int maxWordLength = Convert.ToInt32(displayController.maxWordLengthBox.text);
-            wordController.maxWordLength = maxWordLength;
+            wordController.minWordLength = Convert.ToInt32(displayController.minWordLengthBox.text);
+            wordController.maxWordLength = Convert.ToInt32(displayController.maxWordLengthBox.text);
         }
         else
         {
@@ -766,11 +763,8 @@ public class GameController : MonoBehaviour
         if (displayController.probabilityToggle.isOn)
         {
             hasProbabilityLimit = true;
-            int minProbability = Convert.ToInt32(displayController.minProbabilityBox.text);
-            wordController.minProbability = minProbability;
-
-            int maxProbability = Convert.ToInt32(displayController.maxProbabilityBox.text);
-            wordController.maxProbability = maxProbability;
+            wordController.minProbability = Convert.ToInt32(displayController.minProbabilityBox.text);
+            wordController.maxProbability = Convert.ToInt32(displayController.maxProbabilityBox.text);
         }
         else
         {
@@ -781,17 +775,11 @@ public class GameController : MonoBehaviour
 
         if (gameStateController.currentGameType == GameType.Blanks)
         {
-            int minBlankCount = Convert.ToInt32(displayController.minBlankCountBox.text);
-            wordController.minBlankCount = minBlankCount;
+            wordController.minBlankCount = Convert.ToInt32(displayController.minBlankCountBox.text);
+            wordController.maxBlankCount = Convert.ToInt32(displayController.maxBlankCountBox.text);
 
-            int maxBlankCount = Convert.ToInt32(displayController.maxBlankCountBox.text);
-            wordController.maxBlankCount = maxBlankCount;
-
-            int minAnswers = Convert.ToInt32(displayController.minAnswersBox.text);
-            wordController.minAnswers = minAnswers;
-
-            int maxAnswers = Convert.ToInt32(displayController.maxAnswersBox.text);
-            wordController.maxAnswers = maxAnswers;
+            wordController.minAnswers = Convert.ToInt32(displayController.minAnswersBox.text);
+            wordController.maxAnswers = Convert.ToInt32(displayController.maxAnswersBox.text);
         }
 
         // This early assignment is overwritten below: the untimed branch turns it off and the
@@ -979,8 +967,7 @@ public class GameController : MonoBehaviour
     // used to display what lexicon the dictionary actually is
     public void ChangeDictionary(Dropdown dictionaryDropdown)
     {
-        int tempDictionaryValue = dictionaryDropdown.value;
-        dictionaryId = LookUpDictionaryId(tempDictionaryValue);
+        dictionaryId = LookUpDictionaryId(dictionaryDropdown.value);
 
         currentDictionary = dictionaries[dictionaryId];
         settingsController.SaveSetting("dictionaryId", dictionaryId);
