@@ -61,21 +61,21 @@ public class BlanksGameController : MonoBehaviour
         {
             // we have an answer!
             // create an object
-            string whiteSpace = "";
+            string blankMarks = "";
             // One "?" per blank is appended after the drawn letters, e.g. 5 tiles with 2 blanks
             // gives "ABCDE??".
             for(int i = 0; i < numBlanks; i++)
             {
-                whiteSpace += "?";
+                blankMarks += "?";
             }
             // Kept separately as alphaWithoutBlanks so CheckWrongAnswer can match the fixed
             // letters without the "?" marks.
-            string completeAlpha = controller.GetAlpha(alphaText).ToUpper();
-            question = new Question(completeAlpha + whiteSpace);
+            string alphaWithoutBlanks = controller.GetAlpha(alphaText).ToUpper();
+            question = new Question(alphaWithoutBlanks + blankMarks);
             question.CalculatePointValue(controller.gameStateController.currentScoreMode);
             question.isBlankQuestion = true;
             question.numBlanks = numBlanks;
-            question.alphaWithoutBlanks = completeAlpha;
+            question.alphaWithoutBlanks = alphaWithoutBlanks;
             // Every word under every matched node counts toward numAnswers, so the count is summed
             // over all nodes.
             foreach(Node node in nodes)
