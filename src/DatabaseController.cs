@@ -600,10 +600,10 @@ public class DatabaseController
         alphaDbCmd.CommandText = alphaCmdString;
         alphaDbCmd.ExecuteNonQuery();
 
-        SQLiteCommand deleteCountsDbCmd = con.CreateCommand();
+        SQLiteCommand dictionaryDbCmd = con.CreateCommand();
         string deleteDictionaryCmdString = "DELETE FROM dictionary WHERE dictionaryId = " + dictionaryId;
-        deleteCountsDbCmd.CommandText = deleteDictionaryCmdString;
-        deleteCountsDbCmd.ExecuteNonQuery();
+        dictionaryDbCmd.CommandText = deleteDictionaryCmdString;
+        dictionaryDbCmd.ExecuteNonQuery();
 
         transaction.Commit();
 
