@@ -226,7 +226,7 @@ public class DatabaseController
                 return generationResult;
             }
 
-            Dictionary<string, Question> alphagamMap = new Dictionary<string, Question>();
+            Dictionary<string, Question> alphagramMap = new Dictionary<string, Question>();
 
             string line;
             char[] delimiterChars = { ' ' };
@@ -245,7 +245,7 @@ public class DatabaseController
 
                 string gottenWord;
                 string gottenAlphagram;
-                string lastChar;
+                string lexiconSymbol;
                 int probability;
                 string definition;
                 // Format with probabilities: "<word> <probability> <definition>", where the
@@ -258,14 +258,14 @@ public class DatabaseController
 
                     string rawWord = subs[0];
 
-                    char lastCharChar = rawWord[rawWord.Length - 1];
-                    if (allLexiconChars.Contains(lastCharChar)){
+                    char lastChar = rawWord[rawWord.Length - 1];
+                    if (allLexiconChars.Contains(lastChar)){
                         gottenWord = rawWord.Substring(0, rawWord.Length-1);
-                        lastChar = lastCharChar.ToString();
+                        lexiconSymbol = lastChar.ToString();
                     }
                     else {
                         gottenWord = rawWord;
-                        lastChar = "";
+                        lexiconSymbol = "";
                     }
                     
                     probability = 0;
@@ -302,23 +302,23 @@ public class DatabaseController
                     }
 
                     gottenWord = subs[0].ToUpper();
-                    lastChar = "";
+                    lexiconSymbol = "";
                     int lexiconCount = 0;
-                    char lastCharChar = gottenWord[gottenWord.Length - 1];
+                    char lastChar = gottenWord[gottenWord.Length - 1];
                     // Strips up to allLexiconChars.Count trailing symbols. They are taken from the
-                    // end, so "CAT$#" gives word "CAT" and lastChar "#$".
-                    if (allLexiconChars.Contains(lastCharChar))
+                    // end, so "CAT$#" gives word "CAT" and lexiconSymbol "#$".
+                    if (allLexiconChars.Contains(lastChar))
                     {
                         lexiconCount = 0;
                         while (lexiconCount < allLexiconChars.Count)
                         {
-                            lastCharChar = gottenWord[gottenWord.Length - 1];
-                            if (!allLexiconChars.Contains(lastCharChar))
+                            lastChar = gottenWord[gottenWord.Length - 1];
+                            if (!allLexiconChars.Contains(lastChar))
                             {
                                 break;
                             }
                             gottenWord = gottenWord.Substring(0, gottenWord.Length - 1);
-                            lastChar += lastCharChar.ToString();
+                            lexiconSymbol += lastChar.ToString();
                             lexiconCount++;
                         }
                     }
@@ -373,21 +373,21 @@ public class DatabaseController
 
                 gottenAlphagram = controller.GetAlpha(gottenWord);
                 Question alphagram;
-                if (alphagamMap.ContainsKey(gottenAlphagram))
+                if (alphagramMap.ContainsKey(gottenAlphagram))
                 {
-                    alphagram = alphagamMap[gottenAlphagram];
+                    alphagram = alphagramMap[gottenAlphagram];
                 }
                 else
                 {
                     alphagram = new Question(gottenAlphagram);
                     alphagram.CalculatePointValue(controller.gameStateController.currentScoreMode);
-                    alphagamMap.Add(gottenAlphagram, alphagram);
+                    alphagramMap.Add(gottenAlphagram, alphagram);
                 }
 
                 // A word listed twice is stored and counted once.
                 if (!alphagram.ContainsWord(gottenWord))
                 {
-                    alphagram.words.Add(new Word(gottenWord, probability, definition, lastChar));
+                    alphagram.words.Add(new Word(gottenWord, probability, definition, lexiconSymbol));
                     wordCount++;
                 }
             }
@@ -399,9 +399,9 @@ public class DatabaseController
             // Progress counts one step per alphagram plus one per word. For example, 100
             // alphagrams and 400 words give 500 steps. After the first group with 3 words it
             // reports 4/500, which is 0%.
-            int totalCount = alphagamMap.Count + wordCount;
+            int totalCount = alphagramMap.Count + wordCount;
             int currentCount = 0;
-            foreach (KeyValuePair<string, Question> tuple in alphagamMap)
+            foreach (KeyValuePair<string, Question> tuple in alphagramMap)
             {
                 string alpha = tuple.Key;
                 Question question = tuple.Value;
@@ -461,7 +461,7 @@ public class DatabaseController
         SQLiteCommand dbcmd = con.CreateCommand();
         dbcmd.CommandText = cmdstring;
         IDataReader reader = dbcmd.ExecuteReader();
-        Dictionary<int, Lexicon> temp_result = new Dictionary<int, Lexicon>();
+        Dictionary<int, Lexicon> result = new Dictionary<int, Lexicon>();
         while (reader.Read())
         {
             int dictionaryId = int.Parse(reader["dictionaryId"].ToString());
@@ -477,10 +477,10 @@ public class DatabaseController
             bool isCustom = int.Parse(reader["isCustom"].ToString()) == 1 ? true : false;
             string dateAdded = reader["dateAdded"].ToString();
             Lexicon dictionary = new Lexicon(dictionaryId, dictionaryName, dictionaryLongName, alphagramCount, wordCount, minLength, maxLength, isActive, isCustom, dateAdded);
-            temp_result.Add(dictionaryId, dictionary);
+            result.Add(dictionaryId, dictionary);
         }
         reader.Close();
-        return temp_result;
+        return result;
     }
 
     public Dictionary<int, Lexicon> GetActiveDictionaries()
@@ -490,7 +490,7 @@ public class DatabaseController
         SQLiteCommand dbcmd = con.CreateCommand();
         dbcmd.CommandText = cmdstring;
         IDataReader reader = dbcmd.ExecuteReader();
-        Dictionary<int, Lexicon> temp_result = new Dictionary<int, Lexicon>();
+        Dictionary<int, Lexicon> result = new Dictionary<int, Lexicon>();
         while (reader.Read())
         {
             int dictionaryId = int.Parse(reader["dictionaryId"].ToString());
@@ -505,10 +505,10 @@ public class DatabaseController
             bool isCustom = int.Parse(reader["isCustom"].ToString()) == 1 ? true : false;
             string dateAdded = reader["dateAdded"].ToString();
             Lexicon dictionary = new Lexicon(dictionaryId, dictionaryName, dictionaryLongName, alphagramCount, wordCount, minLength, maxLength, isActive, isCustom, dateAdded);
-            temp_result.Add(dictionaryId, dictionary);
+            result.Add(dictionaryId, dictionary);
         }
         reader.Close();
-        return temp_result;
+        return result;
     }
 
 
@@ -600,10 +600,10 @@ public class DatabaseController
         alphaDbCmd.CommandText = alphaCmdString;
         alphaDbCmd.ExecuteNonQuery();
 
-        SQLiteCommand deleteCountsDbCmd = con.CreateCommand();
+        SQLiteCommand dictionaryDbCmd = con.CreateCommand();
         string deleteDictionaryCmdString = "DELETE FROM dictionary WHERE dictionaryId = " + dictionaryId;
-        deleteCountsDbCmd.CommandText = deleteDictionaryCmdString;
-        deleteCountsDbCmd.ExecuteNonQuery();
+        dictionaryDbCmd.CommandText = deleteDictionaryCmdString;
+        dictionaryDbCmd.ExecuteNonQuery();
 
         transaction.Commit();
 
@@ -679,7 +679,7 @@ public class DatabaseController
     /// </summary>
     public Dictionary<string, Question> ProcessQuestions(IDataReader tempReader)
     {
-        Dictionary<string, Question> temp_result = new Dictionary<string, Question>();
+        Dictionary<string, Question> result = new Dictionary<string, Question>();
         while (tempReader.Read())
         {
             string alpha = tempReader["alphagram"].ToString();
@@ -692,15 +692,15 @@ public class DatabaseController
             bool tempExcludeFromTwitch = tempExcludeFromTwitchString == "1";
 
             Question alphagram;
-            if (temp_result.ContainsKey(alpha))
+            if (result.ContainsKey(alpha))
             {
-                alphagram = temp_result[alpha];
+                alphagram = result[alpha];
             }
             else
             {
                 alphagram = new Question(alpha, solutionCount);
                 alphagram.CalculatePointValue(controller.gameStateController.currentScoreMode);
-                temp_result.Add(alpha, alphagram);
+                result.Add(alpha, alphagram);
             }
             Word tempWord = new Word(word, probability, definition, lexiconSymbol);
             alphagram.AddWord(tempWord);
@@ -710,10 +710,10 @@ public class DatabaseController
         // With a probability limit, a group can come back with fewer words than it really has.
         // Such groups are reloaded whole, so every valid answer is accepted.
         if (controller.hasProbabilityLimit) {
-            // Replacements are collected first because temp_result cannot be changed while it is
+            // Replacements are collected first because result cannot be changed while it is
             // being enumerated.
             Dictionary<string, Question> toChange = new Dictionary<string, Question>();
-            foreach (KeyValuePair<string, Question> tuple in temp_result)
+            foreach (KeyValuePair<string, Question> tuple in result)
             {
                 Question alphagram = tuple.Value;
                 if (alphagram.wordCountFromDB != alphagram.wordCount) //then probability filter happened
@@ -724,12 +724,12 @@ public class DatabaseController
             }
             foreach (KeyValuePair<string, Question> tuple in toChange)
             {
-                temp_result.Remove(tuple.Key);
-                temp_result.Add(tuple.Key, tuple.Value);
+                result.Remove(tuple.Key);
+                result.Add(tuple.Key, tuple.Value);
             }
         }
 
-        return temp_result;
+        return result;
     }
 
     /// <summary>

@@ -443,7 +443,7 @@ public class GameController : MonoBehaviour
 
     public void LoadSettings()
     {
-        leaderboardEntryCount = (int) settingsController.intSettings["leaderboardLimit"];
+        leaderboardEntryCount = settingsController.intSettings["leaderboardLimit"];
         hasEquivalentWordCountsByLength = settingsController.boolSettings["equivalentWordCountsByLength"];
         dictionaryId = settingsController.intSettings["dictionaryId"];
 
@@ -461,15 +461,15 @@ public class GameController : MonoBehaviour
             currentDictionary = dictionaries[dictionaryId];
         }
 
-        questionColumnCount = (int)settingsController.intSettings["columnCount"];
-        questionRowCount = (int)settingsController.intSettings["rowCount"];
+        questionColumnCount = settingsController.intSettings["columnCount"];
+        questionRowCount = settingsController.intSettings["rowCount"];
         // Derived once at load time. UpdateColumnCount and UpdateRowCount do not recompute it.
         questionsOnScreen = questionColumnCount * questionRowCount;
 
-        wordController.minWordLength = (int)settingsController.intSettings["minWordLength"];
-        wordController.maxWordLength = (int)settingsController.intSettings["maxWordLength"];
+        wordController.minWordLength = settingsController.intSettings["minWordLength"];
+        wordController.maxWordLength = settingsController.intSettings["maxWordLength"];
 
-        questionCount = (int)settingsController.intSettings["questionCount"];
+        questionCount = settingsController.intSettings["questionCount"];
 
         showLexiconSymbols = settingsController.boolSettings["showLexiconSymbols"];
         useConsonantsFirstAlphagrams = settingsController.boolSettings["useConsonantsFirstAlphagrams"];
@@ -478,19 +478,19 @@ public class GameController : MonoBehaviour
         enableShuffleCommand = settingsController.boolSettings["enableShuffleCommand"];
         enableStartsWithCommand = settingsController.boolSettings["enableStartsWithCommand"];
 
-        timeLimit = (int)settingsController.intSettings["timeLimit"];
-        timeIncrement = (int)settingsController.intSettings["timeIncrement"];
-        skipTime = (int)settingsController.intSettings["skipTime"];
-        skipAlertTime = (int)settingsController.intSettings["skipAlertTime"];
+        timeLimit = settingsController.intSettings["timeLimit"];
+        timeIncrement = settingsController.intSettings["timeIncrement"];
+        skipTime = settingsController.intSettings["skipTime"];
+        skipAlertTime = settingsController.intSettings["skipAlertTime"];
 
-        wordController.minProbability = (int)settingsController.intSettings["minProbability"];
-        wordController.maxProbability = (int)settingsController.intSettings["maxProbability"];
+        wordController.minProbability = settingsController.intSettings["minProbability"];
+        wordController.maxProbability = settingsController.intSettings["maxProbability"];
 
-        wordController.minBlankCount = (int)settingsController.intSettings["minBlankCount"];
-        wordController.maxBlankCount = (int)settingsController.intSettings["maxBlankCount"];
+        wordController.minBlankCount = settingsController.intSettings["minBlankCount"];
+        wordController.maxBlankCount = settingsController.intSettings["maxBlankCount"];
 
-        wordController.minAnswers = (int)settingsController.intSettings["minAnswers"];
-        wordController.maxAnswers = (int)settingsController.intSettings["maxAnswers"];
+        wordController.minAnswers = settingsController.intSettings["minAnswers"];
+        wordController.maxAnswers = settingsController.intSettings["maxAnswers"];
 
         ScoreMode scoreMode;
         // On a parse failure the enum default is passed through without any warning.
@@ -744,17 +744,14 @@ public class GameController : MonoBehaviour
                 tempQuestionCount = questionsOnScreen;
             }
 
-            questionCount = (int)tempQuestionCount;
+            questionCount = tempQuestionCount;
         }
 
         if (displayController.lengthToggle.isOn)
         {
             hasLengthLimit = true;
-            int minWordLength = Convert.ToInt32(displayController.minWordLengthBox.text);
-            wordController.minWordLength = minWordLength;
-
-            int maxWordLength = Convert.ToInt32(displayController.maxWordLengthBox.text);
-            wordController.maxWordLength = maxWordLength;
+            wordController.minWordLength = Convert.ToInt32(displayController.minWordLengthBox.text);
+            wordController.maxWordLength = Convert.ToInt32(displayController.maxWordLengthBox.text);
         }
         else
         {
@@ -766,11 +763,8 @@ public class GameController : MonoBehaviour
         if (displayController.probabilityToggle.isOn)
         {
             hasProbabilityLimit = true;
-            int minProbability = Convert.ToInt32(displayController.minProbabilityBox.text);
-            wordController.minProbability = minProbability;
-
-            int maxProbability = Convert.ToInt32(displayController.maxProbabilityBox.text);
-            wordController.maxProbability = maxProbability;
+            wordController.minProbability = Convert.ToInt32(displayController.minProbabilityBox.text);
+            wordController.maxProbability = Convert.ToInt32(displayController.maxProbabilityBox.text);
         }
         else
         {
@@ -781,17 +775,11 @@ public class GameController : MonoBehaviour
 
         if (gameStateController.currentGameType == GameType.Blanks)
         {
-            int minBlankCount = Convert.ToInt32(displayController.minBlankCountBox.text);
-            wordController.minBlankCount = minBlankCount;
+            wordController.minBlankCount = Convert.ToInt32(displayController.minBlankCountBox.text);
+            wordController.maxBlankCount = Convert.ToInt32(displayController.maxBlankCountBox.text);
 
-            int maxBlankCount = Convert.ToInt32(displayController.maxBlankCountBox.text);
-            wordController.maxBlankCount = maxBlankCount;
-
-            int minAnswers = Convert.ToInt32(displayController.minAnswersBox.text);
-            wordController.minAnswers = minAnswers;
-
-            int maxAnswers = Convert.ToInt32(displayController.maxAnswersBox.text);
-            wordController.maxAnswers = maxAnswers;
+            wordController.minAnswers = Convert.ToInt32(displayController.minAnswersBox.text);
+            wordController.maxAnswers = Convert.ToInt32(displayController.maxAnswersBox.text);
         }
 
         // This early assignment is overwritten below: the untimed branch turns it off and the
@@ -979,8 +967,7 @@ public class GameController : MonoBehaviour
     // used to display what lexicon the dictionary actually is
     public void ChangeDictionary(Dropdown dictionaryDropdown)
     {
-        int tempDictionaryValue = dictionaryDropdown.value;
-        dictionaryId = LookUpDictionaryId(tempDictionaryValue);
+        dictionaryId = LookUpDictionaryId(dictionaryDropdown.value);
 
         currentDictionary = dictionaries[dictionaryId];
         settingsController.SaveSetting("dictionaryId", dictionaryId);
